@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System.Collections;
-using DG.Tweening;
 
 	public class oldGScript : MonoBehaviour {
 		public GameObject Effect;
