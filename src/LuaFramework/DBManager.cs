@@ -457,6 +457,11 @@ namespace LuaFramework
         /// bDeCompress picks the result path: true loads the bytes as a bundle and calls act2,
         /// false hands the raw DBCtrData to act1.
         /// </summary>
+        public void SetDBCtr(DBCtrlType nType, string strKey, byte[] byteArray, Action<DBCtrData> act = null)
+        {
+            SetDBCtr(nType, strKey, byteArray, act, null, false);
+        }
+
         public void SetDBCtr(DBCtrlType nType, string strKey, byte[] byteArray, Action<DBCtrData> act , Action<AssetBundle> act2 , bool bDeCompress = true)
         {
             string strKey_Lower = strKey.ToLower();

@@ -16,7 +16,7 @@ using System.Text;
 
 namespace LuaFramework
 {
-public class LogManager : LuaFramework.Base
+public class LogManager : Base
 {
     /// <summary>
     /// Set by SetLogIP and cleared by OnDestroy. It both keeps the send loop running and lets
@@ -221,7 +221,7 @@ public class LogManager : LuaFramework.Base
     /// Builds the same record as AddDataToList but does not check bLoopSend. It can therefore queue
     /// records before SetLogIP, and the send loop delivers them once it starts.
     /// </summary>
-    public void AddDataToCache(string strCol, string strInfo, string strLable)
+    public void AddDataToCache(string strCol, string strInfo, string strLable = "boot")
     {
         if (AppConst.bLog == false || AppConst.bUseVelroZoSDK == false)
         {

@@ -405,7 +405,7 @@ namespace LuaFramework
             {
                 if (gamemager.bMusicON)
                 {
-                    if (gamemager.GetGameState() == GameState.GS_CITY)
+                    if (gamemager.GetGameState() == (int)GameState.GS_CITY)
                     {
                         Util.CallMethod("audio", "playcitybackmusic", citymager.GetBackMusic());
                     }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using Submarine;
-using Submarine.Scripts;
 using Helpshift;
 using Facebook.Unity;
 

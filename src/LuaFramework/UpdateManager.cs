@@ -707,7 +707,7 @@ namespace LuaFramework
         /// <summary>
         /// 更新进度条
         /// </summary>
-        public void RefreshProcess(int nCur, int nTotal)
+        public void RefreshProcess(int nCur, int nTotal = 100)
         {
             Init();
             nTotal = nTotal == 0 ? 1 : nTotal;

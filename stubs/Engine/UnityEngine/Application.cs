@@ -11,7 +11,11 @@ namespace UnityEngine
 		LinuxPlayer = 13, LinuxEditor = 16
 	}
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+	public enum SystemLanguage
+	{
+		Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30,
+		Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+	}
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Application

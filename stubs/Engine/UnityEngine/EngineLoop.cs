@@ -6,7 +6,8 @@ using System.Linq;
 namespace UnityEngine
 {
 	/// <summary>
-	/// The engine's player loop, run by the host: each frame advances Time, then runs Start for new
+	/// The engine's player loop, run by the host: each frame (lasting in real time while WWW requests are in
+	/// flight, until one finishes or the frame's time has passed) advances Time, then runs Start for new
 	/// behaviours, Update, Invoke timers, coroutines, LateUpdate, the UI mesh rebuild of dirty graphics, OnGUI,
 	/// end-of-frame coroutines, and destroys what Destroy asked for.
 	/// </summary>
@@ -42,6 +43,7 @@ namespace UnityEngine
 		public static void Step() { Step(DefaultDeltaTime); }
 		public static void Step(float dt)
 		{
+			WWW.AwaitInFlight(dt);
 			Time.Advance(dt);
 			Action[] posted;
 			lock (queued) { posted = queued.ToArray(); queued.Clear(); }

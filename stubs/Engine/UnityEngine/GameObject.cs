@@ -17,6 +17,8 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public bool isStatic;
+		// A prefab loaded from an AssetBundle: active itself but outside the scene, like the engine's assets.
+		internal bool isAsset;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
@@ -39,7 +41,7 @@ namespace UnityEngine
 		public Transform transform { get { return trans; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy { get { return active && !destroyed && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return active && !destroyed && !isAsset && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
 		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
@@ -65,7 +67,6 @@ namespace UnityEngine
 			if (type == typeof(RectTransform) && trans is RectTransform) return trans;
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
-			c.name = name;
 			if (c is RectTransform)
 			{
 				((RectTransform)c).Take(trans);
@@ -176,7 +177,6 @@ namespace UnityEngine
 				if (c is Transform || c.destroyed) continue;
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.go = g;
-				n.name = name;
 				if (c is Behaviour) ((Behaviour)n).on = ((Behaviour)c).on;
 				g.components.Add(n);
 				map[c] = n;
@@ -201,6 +201,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject go;
+		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go == null ? null : go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }

@@ -13,7 +13,9 @@ namespace UnityEngine
 		static int nextId = 1;
 		int id = nextId++;
 		internal bool destroyed;
-		public string name = "";
+		string objName = "";
+		/// <summary>A component's name is its object's name.</summary>
+		public virtual string name { get { return objName; } set { objName = value ?? ""; } }
 		public HideFlags hideFlags;
 
 		public int GetInstanceID() { return id; }

@@ -41,6 +41,7 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool mipmaps) { }
 		public byte[] EncodeToPNG() { return imageBytes; }
+		public byte[] EncodeToJPG() { return imageBytes; }
 		public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
 	}
 

@@ -1,0 +1,10 @@
+/*
+ * The names managers are registered under in AppFacade.
+ */
+namespace LuaFramework
+{
+	public static class ManagerName
+	{
+		public const string Game = "GameManager";
+	}
+}
