@@ -749,7 +749,7 @@ namespace LuaFramework
 
                     if (func != null)
                     {
-                        func.Call(array[0], array[1]);
+                        func.Call(array[0], array.Length > 1 ? array[1] : "none");
                     }
                 }
                 else

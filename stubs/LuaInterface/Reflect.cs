@@ -197,6 +197,7 @@ namespace LuaInterface
 		static int Namespace(IntPtr L)
 		{
 			if (N.lua_type(L, 2) != 4) return 0;
+			Scan();
 			string path = N.Str(L, 1), k = N.Str(L, 2), full = path.Length == 0 ? k : path + "." + k;
 			Type t = path.Length == 0 ? null : FindType(full);
 			if (t != null) { LuaState.Get(L).PushClass(L, t); return 1; }

@@ -134,7 +134,13 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-		public static void Register(string path, Object asset) { assets[path] = asset; }
+		/// <summary>A registered GameObject becomes an asset: out of the scene, its components not awoken.</summary>
+		public static void Register(string path, Object asset)
+		{
+			GameObject go = asset as GameObject;
+			if (go != null) { go.isAsset = true; GameObject.roots.Remove(go); }
+			assets[path] = asset;
+		}
 		public static Object Load(string path)
 		{
 			Object o;

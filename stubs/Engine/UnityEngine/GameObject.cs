@@ -140,22 +140,25 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> All() { return roots.ToArray().SelectMany(r => r.Tree(true)); }
 
-		/// <summary>An active object by name, or by path from a root when the name holds '/'.</summary>
+		/// <summary>
+		/// An active object by name; a name holding '/' is a path whose first part may sit anywhere,
+		/// or only at the top when it starts with '/'.
+		/// </summary>
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
+			if (!name.Contains("/"))
+				return All().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+			bool top = name.StartsWith("/");
+			string path = name.TrimStart('/');
+			int i = path.IndexOf('/');
+			string first = path.Substring(0, i), rest = path.Substring(i + 1);
+			foreach (GameObject g in (top ? roots.ToArray() : All()))
 			{
-				string path = name.TrimStart('/');
-				int i = path.IndexOf('/');
-				foreach (GameObject r in roots.ToArray())
-				{
-					if (!r.activeInHierarchy || r.name != path.Substring(0, i)) continue;
-					Transform t = r.transform.Find(path.Substring(i + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-				return null;
+				if (g.name != first || !g.activeInHierarchy) continue;
+				Transform t = g.transform.Find(rest);
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
-			return All().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
