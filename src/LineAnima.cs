@@ -154,7 +154,8 @@ public class LineAnima : MonoBehaviour
                                         Util.CallMethod("noviceguide", "marchBackbyguide");
                                     }
                                 }
-                                MarchList[i].DestroyMe();
+                                else
+                                    MarchList[i].DestroyMe();
                                 MarchList.RemoveAt(i--);
                             }
                         }

@@ -46,6 +46,7 @@ public class ResearchInfo : MonoBehaviour
 
     public void ShowUI(ResearchType nType)
     {
+        Init();
         for (int i = 0; i < ListObj.Length; i++)
         {
             ListObj[i].SetActive(i == (int)nType);

@@ -6,12 +6,15 @@ using LitJson;
 
 public class SocketTest : Base
 {
+    // The gateway Start asks; the host sets it.
+    public string strGateIP = "192.168.1.233";
+    public int nGatePort = 7890;
 
 	// Use this for initialization
 	void Start ()
     {
         string msg = "null";
-        string ret = getGaywayFile("192.168.1.233",7890, "version.txt" , ref msg);
+        string ret = getGaywayFile(strGateIP, nGatePort, "version.txt" , ref msg);
         Debug.Log(msg);
         Debug.Log(ret);
     }

@@ -1,7 +1,7 @@
 /*
  * The staggered tile map under the world map's background: its size in tiles and the size of one
  * tile, and the tile layer that turns tile coordinates into map positions. Odd rows are shifted
- * half a tile to the right; row 0 is the top.
+ * half a tile to the left of even rows, as ScrollView4Map.StaggeredCoordForPosition reads them; row 0 is the top.
  */
 using UnityEngine;
 
@@ -46,7 +46,7 @@ public class TMXLayer
 	public Vector2 getPositionAt(ref Vector2 tileCoord)
 	{
 		Size tile = map._tileSize;
-		float x = tileCoord.x * tile.width + (((int)tileCoord.y & 1) == 1 ? tile.width / 2 : 0);
+		float x = tileCoord.x * tile.width - (((int)tileCoord.y & 1) == 1 ? tile.width / 2 : 0);
 		float y = (map._mapSize.height - tileCoord.y - 1) * tile.height / 2;
 		return new Vector2(x, y);
 	}

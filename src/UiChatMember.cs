@@ -167,9 +167,9 @@ public class UiChatMember : MonoBehaviour
         vUiPos = BoxIconRect.anchoredPosition3D;
         
         GoldBoxText.text = data.strMsg;
-        if (nPlayerID == 1)
+        if (data.nGiftType == 1)
             GoldBoxTitle.text = "Gold Box";
-        else if (nPlayerID == 2)
+        else if (data.nGiftType == 2)
             GoldBoxTitle.text = "Item Box";
         else
             GoldBoxTitle.text = string.Empty;

@@ -201,7 +201,7 @@ namespace LuaFramework
             foreach (DictionaryEntry item in hash)
             {
                 Hashtable new_hash = (Hashtable)item.Value;
-                this.AddGiftToChat(Convert.ToInt32(new_hash["gift_type"]), Convert.ToInt32(new_hash["sender_icon"]), Convert.ToString(new_hash["sender_name"]), Convert.ToString(new_hash["gift_msg"]), Convert.ToInt64(new_hash["gift_id"]), 
+                this.AddGiftToChat(Convert.ToInt64(new_hash["user_id"]), Convert.ToInt32(new_hash["sender_icon"]), Convert.ToString(new_hash["sender_name"]), Convert.ToString(new_hash["gift_msg"]), Convert.ToInt64(new_hash["gift_id"]), 
                     Convert.ToByte(new_hash["gift_type"]), Convert.ToInt64(new_hash["gift_item_id"]), Convert.ToInt64(new_hash["gift_count"]), Convert.ToInt64(new_hash["create_time"]));
 			}
 		}

@@ -3,7 +3,7 @@
  * command through a single coroutine, one at a time. Callers pass get, update, delete, open and
  * close commands to SetDBCtr, which lower-cases the key, builds the SQL and enqueues the command.
  * ProcessDBOrder drains that queue against one shared handle, and while a key is in flight it
- * parks further requests for the same key instead of reading again. Finished commands go to a
+ * parks further gets of the same key instead of reading again. Finished commands go to a
  * result queue that ProcessDBResultData, polled from Awake, pops one at a time to load bundles
  * into the cache and fire callbacks for the first request and any parked ones. On Android the
  * bundled database is first copied out of streaming assets into persistent storage, then opened,
@@ -556,7 +556,7 @@ namespace LuaFramework
         /// </summary>
         Dictionary<string, Queue<DBCtrData>> WaitResultList = new Dictionary<string, Queue<DBCtrData>>();
         /// <summary>
-        /// Keys dispatched to the database whose result has not yet been delivered.
+        /// Keys of gets dispatched to the database whose result has not yet been delivered.
         /// </summary>
         List<string> RunningList = new List<string>();
 
@@ -590,7 +590,10 @@ namespace LuaFramework
                         }
 
                         // 判断队列里面是否已经有相同的任务
-                        if (RunningList.Contains(CtrData.strKey))
+                        // Only a get is parked, and only behind a running get: a parked update or
+                        // delete would never reach the database, and a get parked behind one would
+                        // be answered as failed.
+                        if (CtrData.nCtrType == DBCtrlType.Type_Get && RunningList.Contains(CtrData.strKey))
                         {
                             if (WaitResultList.ContainsKey(CtrData.strKey))
                             {
@@ -605,7 +608,8 @@ namespace LuaFramework
 
                             continue;
                         }
-                        RunningList.Add(CtrData.strKey);
+                        if (CtrData.nCtrType == DBCtrlType.Type_Get)
+                            RunningList.Add(CtrData.strKey);
                     }
 
                     // 处理结果

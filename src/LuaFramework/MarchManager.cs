@@ -192,6 +192,10 @@ public class MarchManager : Base
 		else
 		{
 			Linescr = GetFreeWarLine(data.nSrcX,data.nSrcY,data.nDestX,data.nDestY);
+			Linescr.nSrcX = data.nSrcX;
+			Linescr.nSrcY = data.nSrcY;
+			Linescr.nDestX = data.nDestX;
+			Linescr.nDestY = data.nDestY;
 			Linescr.vSrcPos = data.vSrcPos;
 			Linescr.vDestPos = data.vDestPos;
 			Linescr.AddNewMarchiObj(data,marchmager.GetCurServerTime());

@@ -235,6 +235,7 @@ namespace LuaFramework
             }
 
             LuaBehaviour ui = _panelStack.Pop();
+            dbmager.RemoveBundle(ui.name);
             ui.Free();
             ui = null;
             panelCur = null;
@@ -760,6 +761,7 @@ namespace LuaFramework
                     if (ab == null)
                     {
                         Util.Log(name + "is load Faile");
+                        WaitToCreateList.Remove(name);
                         return;
 
                     }

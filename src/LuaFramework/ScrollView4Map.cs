@@ -231,7 +231,7 @@ namespace LuaFramework
             Vector2 t_mapPoint = t_layer.getPositionAt(ref tileCoord);
             t_mapPoint += new Vector2(_map._tileSize.width / 2f, _map._tileSize.height / 2f);
 
-            Vector2 t_tilePoint = (Vector2)content.transform.InverseTransformDirection(_mapTransform.TransformPoint(t_mapPoint));
+            Vector2 t_tilePoint = (Vector2)content.transform.InverseTransformPoint(_mapTransform.TransformPoint(t_mapPoint));
 
             MoveTileToScreenPoint(screenPoint, t_tilePoint, deltaTime, scale);
         }

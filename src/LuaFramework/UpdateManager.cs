@@ -585,8 +585,7 @@ namespace LuaFramework
                 Util.Log(strFile + "DownLoad Fail!");
                 Util.CallMethod("update_check", "addtoerrorlist", strFile);
             }
-
-            if (www.isDone)
+            else if (www.isDone)
             {
                 nComplete++;
                 RefreshProcess(nComplete, nTotal);

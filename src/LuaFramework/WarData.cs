@@ -279,6 +279,8 @@ namespace LuaFramework
                     Anima3List.Add(trans.GetComponent<Animator>());
                 }
             }
+            if (Anima2List.Count == 0) Anima2List.Add(Instantiate(Anima1List[Anima1List.Count - 1], CurData.MarchObj.transform));
+            if (Anima3List.Count == 0) Anima3List.Add(Instantiate(Anima2List[Anima2List.Count - 1], CurData.MarchObj.transform));
 
             vDestPos = vpos;
             CurData.MarchObj.transform.localPosition = vpos;

@@ -18,7 +18,7 @@ namespace UnityEngine.UI
             BtnScr = GetComponent<UIButton1>();
         }
 
-        public virtual void OnBeginDrag(PointerEventData eventData)
+        public override void OnBeginDrag(PointerEventData eventData)
         {
             if (BtnScr != null)
             {
@@ -34,7 +34,7 @@ namespace UnityEngine.UI
 
         }
 
-        public virtual void OnDrag(PointerEventData eventData)
+        public override void OnDrag(PointerEventData eventData)
         {
 
             if (BtnScr != null)
@@ -47,7 +47,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void OnEndDrag(PointerEventData eventData)
+        public override void OnEndDrag(PointerEventData eventData)
         {
 
             if (BtnScr != null)

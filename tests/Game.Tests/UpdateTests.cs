@@ -1,0 +1,204 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using LuaFramework;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J07: the update at the player's start against stand-in servers serving a content folder each test writes; Lua drives
+	// UpdateManager through reflection, as the stand-in update_check does.
+	public class UpdateTests : IDisposable
+	{
+		const string Um = "local um = LuaFramework.LuaHelper.GetGameManager().gameObject:GetComponent(typeof(LuaFramework.UpdateManager))\n";
+		const string Pad = " -- padding past the hundred bytes a gateway chunk must exceed ..........................................";
+		readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests", "update-" + Guid.NewGuid().ToString("N"));
+		StandInServers servers;
+		GameObject main;
+		LuaManager lua;
+
+		public UpdateTests()
+		{
+			Debug.echo = false;
+		}
+
+		public void Dispose()
+		{
+			AppConst.LuaBundleMode = AppConst.LuaServerMode = false;
+			if (servers != null)
+				servers.Dispose();
+			EngineLoop.Reset();
+		}
+
+		void Put(string path, string text) { Put(path, Encoding.UTF8.GetBytes(text)); }
+		void Put(string path, byte[] bytes)
+		{
+			string file = Path.Combine(dir, "content", path);
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllBytes(file, bytes);
+		}
+
+		// The gateway's version.txt, read by update_check.connectserver.
+		void Version(string abversion) { Put("gateway/version.txt", "{\"gameversion\":\"1.0.0\",\"fileversion\":2,\"abversion\":{" + abversion + "}}"); }
+
+		static byte[] Zip(string entry, string text)
+		{
+			MemoryStream ms = new MemoryStream();
+			using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+			using (StreamWriter w = new StreamWriter(zip.CreateEntry(entry).Open()))
+				w.Write(text);
+			return ms.ToArray();
+		}
+
+		// One start as the player does it, on this test's content; the servers stay up for the next start.
+		void Boot()
+		{
+			EngineLoop.Reset();
+			Scene.SetPaths(Path.Combine(dir, "data"));
+			if (servers == null)
+			{
+				// any free ports, but the developer Lua fetch, whose address UpdateManager builds on :9999
+				servers = StandInServers.Start(Path.Combine(dir, "content"), null, 0, 0, AppConst.LuaServerMode ? StandInServers.DefaultHttpPort : 0);
+				PlayerPrefs.SetString(SettingType.set_gateip.ToString(), "127.0.0.1:" + servers.GatewayPort);
+				PlayerPrefs.SetString(SettingType.set_cdn.ToString(), servers.HttpUrl + "cdn/");
+			}
+			main = Scene.Build();
+			lua = main.GetComponent<LuaManager>();
+			GameManager game = main.GetComponent<GameManager>();
+			Assert.True(EngineLoop.RunUntil(() => game.bInitGame, 3000));
+		}
+
+		// Runs a chunk; its results with Lua numbers as long.
+		object[] Lua(string chunk)
+		{
+			return (lua.DoFileByByte("test", Encoding.UTF8.GetBytes(chunk)) ?? new object[0]).Select(o => o is double || o is long ? Convert.ToInt64(o) : o).ToArray();
+		}
+
+		object Get(string expr) { return Lua("return " + expr)[0]; }
+		int Requests(string request) { return servers.HttpRequests.Count(r => r == request); }
+
+		bool HasRow(string key)
+		{
+			bool? found = null;
+			EngineLoop.Run(60);
+			main.GetComponent<DBManager>().SetDBCtr(DBCtrlType.Type_Get, key, null, d => found = d.bSucces);
+			Assert.True(EngineLoop.RunUntil(() => found != null, 300));
+			return found.Value;
+		}
+
+		[Fact]
+		public void UpdateStoresBundlesReloadsLuaAndUi3AndTheStoredVersionSkipsIt()
+		{
+			AppConst.LuaBundleMode = true;
+			Version("\"lua\":2,\"ui3\":2");
+			Put("cdn/android/AB/2/lua", Zip("probe.lua", "PROBE = 'from the lua bundle'"));
+			Put("cdn/android/AB/2/ui3", Zip("icon.png", "not really a png"));
+			Boot();
+			Assert.Equal("done", Get("update_check.state"));
+			Assert.Equal(1, Requests("GET /cdn/android/AB/2/lua 200"));
+			Assert.True(HasRow("lua") && HasRow("ui3") && HasRow("uy_local_version"));
+			lua.DoFile("probe");
+			Assert.Equal("from the lua bundle", Get("PROBE"));
+			Image image = new GameObject("pic").AddComponent<Image>();
+			main.GetComponent<ImageManger>().LoadImage("icon", image);
+			Assert.Equal("icon", image.sprite.name);
+
+			Boot();
+			Assert.Equal(2L, Get("update_check.localversion.abversion.ui3"));
+			Assert.Equal(1, Requests("GET /cdn/android/AB/2/lua 200"));
+		}
+
+		[Fact]
+		public void FailedDownloadIsRetriedThenListedAndNeverStoredAsDone()
+		{
+			Version("\"lua\":2,\"gone\":2");
+			Put("cdn/android/AB/2/lua", Zip("probe.lua", "PROBE = 1"));
+			Boot();
+			Assert.Equal(2, Requests("GET /cdn/android/AB/2/gone 404"));
+			Assert.Equal(new object[] { 2L, null, 2L }, Lua("return update_check.errortable.gone, update_check.donelist.gone, update_check.donelist.lua"));
+			Assert.False(HasRow("gone"));
+
+			// one file at a time: a failure is listed, not stored, and does not move on
+			Lua(Um + "nexts = 0; update_check.tonext = function() nexts = nexts + 1 end; update_check.errortable = {}\n" +
+				"um:DownLoadDataByName('gone', '2'); um:DownLoadDataByName('lua', '2')");
+			Assert.True(EngineLoop.RunUntil(() => Get("update_check.errortable.gone") != null && !0L.Equals(Get("nexts")), 300));
+			Assert.False(HasRow("gone"));
+			Assert.Equal(1L, Get("nexts"));
+		}
+
+		[Fact]
+		public void GatewayFilesAndRequestsRunAsLuaAndProtoAllIsStored()
+		{
+			Version("");
+			Put("gateway/cfg.txt", "GATE_CFG = (GATE_CFG or 0) + 1" + Pad);
+			Put("gateway/short.txt", "SHORT = true");
+			Put("gateway/proto.lua", "PROTO_RUNS = (PROTO_RUNS or 0) + 1" + Pad);
+			Boot();
+			object[] r = Lua(Um + "local ip, port = '127.0.0.1', " + servers.GatewayPort + "\n" +
+				"return um:ConnectGateWayByIp(ip, port, ip, port, 'cfg', function() called = true end),\n" +
+				"  um:ConnectGateWayByIp(ip, port, ip, port, 'short', nil),\n" +
+				"  um:GetDataFromGate('file', ip, port, ip, port, 'nofile', function(t) got = t end), called, SHORT, got, GATE_CFG");
+			// the unknown file's 4-byte reply is read as the wrong length
+			Assert.Equal(new object[] { true, false, false, true, null, null, 1L }, r);
+			Assert.Contains("file nofile", servers.GatewayRequests);
+
+			Lua(Um + "update_check.onGatewayReqFinish = function() finished = true end\n" +
+				"for _, f in ipairs({ 'proto.lua', 'cfg.txt', 'none' }) do um:AddGatewayReq('" + servers.HttpUrl + "gateway/' .. f) end\n" +
+				"um:StartGatewayReq()");
+			Assert.True(EngineLoop.RunUntil(() => true.Equals(Get("finished")), 300));
+			r = Lua(Um + "return um:GetGatewayReq(2), um:GetGatewayReq(3), um:DoGatewayFile('cfg', 1), GATE_CFG, um:ParseProtoCol(2), um:ParseProtoCol(0)");
+			Assert.Equal(new object[] { "", "index_error", "ok", 2L, false, true }, r);
+			Assert.True(HasRow("proto_all"));
+
+			Boot();
+			Assert.Equal(1L, Get("PROTO_RUNS"));
+		}
+
+		[Fact]
+		public void LoadingBarMovesUpHidesShowsAndCountsTime()
+		{
+			Version("");
+			Boot();
+			GameObject ui = GameObject.Find("GUIRoot/Canvas1/GuiCamera1/Cover/loading");
+			Image bar = Util.Get<Image>(ui, "Image/Image/Image");
+			Text text = Util.Get<Text>(ui, "Image/Text");
+			Lua(Um + "um:RefreshProcess(95)");
+			EngineLoop.RunFor(1);
+			Assert.InRange(bar.fillAmount, 0.95f, 0.961f);
+			Assert.Equal("95 / 100", text.text);
+
+			Lua(Um + "um:SetTimeProcess('wait', 2, function() timed = true end)");
+			float start = Time.time;
+			Assert.True(EngineLoop.RunUntil(() => Get("timed") != null, 200));
+			Assert.True(Time.time - start > 2);
+			Lua(Um + "um:HideUpDateUI()");
+			Assert.False(ui.activeSelf);
+			Assert.Equal(1f, bar.fillAmount);
+			Assert.Equal("2/2", text.text);
+
+			Lua(Um + "um:ShowUpDateUI(); um:SetProcessText('checking'); um:SetTimeProcess('again', 1, function() again = true end); um:EndTimeProcess()");
+			Assert.True(ui.activeSelf);
+			Assert.Equal("checking", text.text);
+			EngineLoop.RunFor(3);
+			Assert.Null(Get("again"));
+		}
+
+		[Fact]
+		public void DeveloperLuaFetchLoadsEachListedFileAndSkipsAMissingOne()
+		{
+			AppConst.LuaServerMode = true;
+			Version("");
+			Put("FileList.txt", "lua/main.lua,lua/absent.lua");
+			Put("lua/main.lua", "FETCHED = 'main from the server'");
+			Boot();
+			Assert.Equal("main from the server", Get("FETCHED"));
+			Assert.Null(Get("GAME_STARTED"));
+			Assert.Equal(1, Requests("GET /lua/absent.lua 404"));
+		}
+	}
+}
