@@ -9,19 +9,20 @@ using Xunit;
 namespace Game.Tests
 {
 	// J11: Lua's panel_data reaches the bound children through NotifyPanelUpdate; clicks come back to the panel's Lua.
-	public class BindingUiTests : IDisposable
+	public class BindingUiTests : PlayerStart
 	{
-		readonly GameHost game = new GameHost();
-		readonly GameObject panel = new GameObject("panel_bind");
+		readonly GameObject panel;
 
 		public BindingUiTests()
 		{
-			game.Put("sword", GameHost.Bundle("sword.png"));
-			game.Put("icons", GameHost.Bundle("shield.png"));
+			Boot();
+			panel = new GameObject("panel_bind");
+			Put("sword", Bundle("sword.png"));
+			Put("icons", Bundle("shield.png"));
 			panel.SetActive(false);
-			panel.transform.SetParent(game.Get<GameManager>().WindowRoot, false);
+			panel.transform.SetParent(game.WindowRoot, false);
 			panel.AddComponent<UIAttrBindParent>();
-			game.Lua(@"
+			Lua(@"
 				calls = {}
 				local function log(...) local t = {} for i = 1, select('#', ...) do t[i] = tostring((select(i, ...))) end calls[#calls + 1] = table.concat(t, ',') end
 				panel_bind = {
@@ -32,8 +33,6 @@ namespace Game.Tests
 				onstate = function() log('state') end
 				function seen() return table.concat(calls, ' ') end");
 		}
-
-		public void Dispose() { game.Dispose(); }
 
 		// A new object at path under parent (folders on the way made once).
 		internal static GameObject Node(GameObject parent, string path, params Type[] types)
@@ -70,8 +69,8 @@ namespace Game.Tests
 			return b;
 		}
 
-		string Seen { get { return (string)game.Call("seen"); } }
-		void Notify(string data) { game.Lua("panel_data = " + data + " NotifyPanelUpdate('panel_bind')"); }
+		string Seen { get { return (string)Call("seen"); } }
+		void Notify(string data) { Lua("panel_data = " + data + " NotifyPanelUpdate('panel_bind')"); }
 
 		[Fact]
 		public void OneTableSetsTheBoundChildrenAndClicksComeBackToLua()
@@ -133,7 +132,7 @@ namespace Game.Tests
 			Assert.Equal(0.25f, first.Find("bar").GetComponent<Image>().fillAmount);
 			Assert.True(first.Find("tg").GetComponent<Toggle>().isOn && second.Find("n/dot").gameObject.activeSelf);
 			Assert.False(first.Find("n/dot").gameObject.activeSelf);
-			Assert.True(game.Until(() => icon.sprite != null && icon2.sprite != null && first.Find("ic").GetComponent<Image>().enabled));
+			Assert.True(RunUntil(() => icon.sprite != null && icon2.sprite != null && first.Find("ic").GetComponent<Image>().enabled, 300));
 			Assert.Equal("sword", icon.sprite.name);
 			Assert.Equal("shield", icon2.sprite.name);
 
@@ -191,7 +190,7 @@ namespace Game.Tests
 		[Fact]
 		public void CountdownsWebPictureColourSliderProgressBarAndEffect()
 		{
-			game.Put("fx_fire", GameHost.Bundle());
+			Put("fx_fire", Bundle());
 			UIBindChild_ImgTmProg build = Bind<UIBindChild_ImgTmProg>(panel, "build", typeof(Image));
 			build.img = build.GetComponent<Image>();
 			build.time = Node(build.gameObject, "time", typeof(Text)).GetComponent<Text>();
@@ -219,9 +218,9 @@ namespace Game.Tests
 			Transform fx = Bind<UIBindEffectCtrl>(panel, "fx").transform;
 			panel.SetActive(true);
 			sliders.SetParams(30, "panel_bind", "onsum");
-			game.Lua("LuaFramework.LuaHelper.GetGameManager():SetSystemTime(1000000, 0) LuaFramework.LuaHelper.GetImageManager():SetWebUrl('" + game.Servers.HttpUrl + "web/')");
-			game.Lua("function removeProgressData(t, id) panel_bind.onend('removed', t, id) end function ProgSpeedUp(t, id) panel_bind.onend('speed', t, id) end");
-			game.Lua("panel_bind.onend = function(...) calls[#calls + 1] = table.concat({ 'end', ... }, ',') end");
+			Lua("LuaFramework.LuaHelper.GetGameManager():SetSystemTime(1000000, 0) LuaFramework.LuaHelper.GetImageManager():SetWebUrl('" + servers.HttpUrl + "web/')");
+			Lua("function removeProgressData(t, id) panel_bind.onend('removed', t, id) end function ProgSpeedUp(t, id) panel_bind.onend('speed', t, id) end");
+			Lua("panel_bind.onend = function(...) calls[#calls + 1] = table.concat({ 'end', ... }, ',') end");
 
 			Notify(@"{ build = { startTm = 998000, endTm = 1008000 }, cd = { startTm = 998000, endTm = 1005000 }, head = { ab = 'head', pic = 'hero1' },
 				tint = { color = { r = 1, g = 0, b = 0, a = 1 } }, wood = { name = 'wood', max = 50, id = 3, cur_val = 20 },
@@ -240,12 +239,12 @@ namespace Game.Tests
 			Assert.Equal(10f, sl[1].value);
 			Assert.Equal(30UL, sliders.GetCurValue());
 
-			Assert.True(game.Until(() => head.sprite != null && fx.Find("flame") != null));
+			Assert.True(RunUntil(() => head.sprite != null && fx.Find("flame") != null, 300));
 			Assert.True(head.enabled && fx.Find("flame").gameObject.activeSelf);
 			EngineLoop.Step();
 			Assert.Equal("speed up", bar.transform.Find("Button/Text").GetComponent<Text>().text);
 			EventSystem.Click(bar.transform.Find("Button").gameObject);
-			Assert.True(game.Until(() => Seen.Contains("end,removed"), 450));
+			Assert.True(RunUntil(() => Seen.Contains("end,removed"), 450));
 			Assert.Equal("sum,0 sum,20 sum,30 sum,30 end,speed,2,9 end done end,removed,2,9", Seen);
 			Assert.False(bar.gameObject.activeSelf);
 		}

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using LuaFramework;
-using Player;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,39 +9,16 @@ using Xunit;
 namespace Game.Tests
 {
 	// J01: the player's start reaches the game's entry script.
-	public class BootTests : IDisposable
+	public class BootTests : PlayerStart
 	{
 		const string Entry = "main.lua: the game's Lua started";
-		readonly string data = Path.Combine(Path.GetTempPath(), "game-tests", "boot-" + Guid.NewGuid().ToString("N"));
-		StandInServers servers;
-		int firstLine;
-
-		public BootTests()
-		{
-			Debug.echo = false;
-		}
-
-		public void Dispose()
-		{
-			if (servers != null)
-				servers.Dispose();
-			EngineLoop.Reset();
-		}
 
 		// One start as the player does it; true when the entry script ran.
-		bool Boot()
+		new bool Boot()
 		{
-			EngineLoop.Reset();
-			firstLine = Debug.lines.Count;
-			Scene.SetPaths(data);
-			if (servers == null)
-				servers = Scene.StartServers();
-			Scene.Build();
-			return EngineLoop.RunUntil(() => Log.Contains(Entry), 3000);
+			Launch();
+			return RunUntil(() => Log.Contains(Entry), 3000);
 		}
-
-		string[] Lines { get { lock (Debug.lines) return Debug.lines.Skip(firstLine).ToArray(); } }
-		string Log { get { return string.Join("\n", Lines); } }
 
 		int StepAt(string node)
 		{
@@ -93,12 +69,7 @@ namespace Game.Tests
 			string streaming = Application.streamingAssetsPath;
 			try
 			{
-				EngineLoop.Reset();
-				firstLine = Debug.lines.Count;
-				Scene.SetPaths(data);
-				Application.streamingAssetsPath = Path.Combine(data, "no-streaming-assets");
-				servers = Scene.StartServers();
-				Scene.Build();
+				Launch(() => Application.streamingAssetsPath = Path.Combine(data, "no-streaming-assets"));
 				Assert.True(EngineLoop.RunUntil(() => Log.Contains(Entry), 3000));
 				Assert.Contains("Couldn't open file", Log);
 				Assert.Equal(0, new FileInfo(Path.Combine(data, "DataFile.db")).Length);

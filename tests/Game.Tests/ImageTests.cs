@@ -8,53 +8,51 @@ using Xunit;
 namespace Game.Tests
 {
 	// J10: ImageManger puts sprites from DB bundles and web pictures on images, as Lua asks.
-	public class ImageTests : IDisposable
+	public class ImageTests : PlayerStart
 	{
-		readonly GameHost game = new GameHost();
 
 		public ImageTests()
 		{
-			game.Put("icons", GameHost.Bundle("sword.png", "shield.png"));
-			game.Put("sword", GameHost.Bundle("sword.png"));
-			game.Lua(@"
+			Boot();
+			Put("icons", Bundle("sword.png", "shield.png"));
+			Put("sword", Bundle("sword.png"));
+			Lua(@"
 				im = LuaFramework.LuaHelper.GetImageManager()
 				got = {}
 				function mark(k) return function(v) if v == nil then got[k] = true else got[k] = v end end end
 				function get(k) return got[k] end");
 		}
 
-		public void Dispose() { game.Dispose(); }
-
 		static Image NewImage() { return new GameObject("img").AddComponent<Image>(); }
-		bool Got(string key) { return game.Until(() => game.Call("get", key) != null); }
-		string[] Requests { get { return game.Servers.HttpRequests.Where(r => r.Contains("/web/")).ToArray(); } }
+		bool Got(string key) { return RunUntil(() => Call("get", key) != null, 300); }
+		string[] Requests { get { return servers.HttpRequests.Where(r => r.Contains("/web/")).ToArray(); } }
 
 		[Fact]
 		public void SpritesComeFromBundlesAndAWebPictureFromHttpIntoTheDb()
 		{
 			Image sword = NewImage(), shield = NewImage(), none = NewImage(), web = NewImage(), again = NewImage();
-			game.Lua("function load(a, b, c) im:LoadImage('sword', a, mark('a')) im:LoadImage2('icons', 'shield', b, mark('b')) im:LoadImage3('icons', 'axe', c, mark('c')) end");
-			game.Call("load", sword, shield, none);
+			Lua("function load(a, b, c) im:LoadImage('sword', a, mark('a')) im:LoadImage2('icons', 'shield', b, mark('b')) im:LoadImage3('icons', 'axe', c, mark('c')) end");
+			Call("load", sword, shield, none);
 			Assert.True(Got("a") && Got("b") && Got("c"));
 			Assert.Equal("sword", sword.sprite.name);
 			Assert.True(sword.enabled && shield.enabled);
 			Assert.Equal("shield", shield.sprite.name);
-			Assert.Equal(false, game.Call("get", "c"));
+			Assert.Equal(false, Call("get", "c"));
 			Assert.False(none.enabled);
 
-			game.Lua("function web(img, k) im:SetWebUrl('" + game.Servers.HttpUrl + "web/') im:LoadWebImgae('hero1', img, 'Head', mark(k)) end");
-			game.Call("web", web, "w1");
+			Lua("function web(img, k) im:SetWebUrl('" + servers.HttpUrl + "web/') im:LoadWebImgae('hero1', img, 'Head', mark(k)) end");
+			Call("web", web, "w1");
 			Assert.True(Got("w1"));
-			Assert.Equal(true, game.Call("get", "w1"));
+			Assert.Equal(true, Call("get", "w1"));
 			Assert.Equal(new[] { "GET /web/android/head/hero1.png 200" }, Requests);
 			Assert.Equal(8, web.sprite.texture.width);
 			byte[] row = null;
-			game.Get<DBManager>().SetDBCtr(DBCtrlType.Type_Get, "hero1", null, d => row = d.ByteData ?? new byte[0]);
-			Assert.True(game.Until(() => row != null));
-			Assert.Equal(GameHost.Png, row);
+			Get<DBManager>().SetDBCtr(DBCtrlType.Type_Get, "hero1", null, d => row = d.ByteData ?? new byte[0]);
+			Assert.True(RunUntil(() => row != null, 300));
+			Assert.Equal(Png, row);
 
-			game.Call("web", again, "w2");
-			Assert.Equal(true, game.Call("get", "w2"));
+			Call("web", again, "w2");
+			Assert.Equal(true, Call("get", "w2"));
 			Assert.Same(web.sprite, again.sprite);
 			Assert.Single(Requests);
 		}
@@ -62,44 +60,44 @@ namespace Game.Tests
 		[Fact]
 		public void AStoredWebPictureComesFromTheDbAndAMissingOneFails()
 		{
-			game.Put("hero2", GameHost.Png);
+			Put("hero2", Png);
 			Image stored = NewImage(), missing = NewImage();
-			game.Lua("function web(img, name, k) im:SetWebUrl('" + game.Servers.HttpUrl + "web/') im:LoadWebImgae(name, img, 'head', mark(k)) end");
-			game.Call("web", stored, "hero2", "s");
-			game.Call("web", missing, "nobody", "m");
+			Lua("function web(img, name, k) im:SetWebUrl('" + servers.HttpUrl + "web/') im:LoadWebImgae(name, img, 'head', mark(k)) end");
+			Call("web", stored, "hero2", "s");
+			Call("web", missing, "nobody", "m");
 			Assert.True(Got("s") && Got("m"));
 			Assert.Equal(6, stored.sprite.texture.height);
-			Assert.Equal(false, game.Call("get", "m"));
+			Assert.Equal(false, Call("get", "m"));
 			Assert.Equal(new[] { "GET /web/android/head/nobody.png 404" }, Requests);
 		}
 
 		[Fact]
 		public void DependSpritesPreloadsTexturesAndClearAllUiPic()
 		{
-			game.Put("ui3", GameHost.Bundle("frame.png"));
-			game.Put("ground", GameHost.Bundle("ground.png"));
-			game.Put("tiles", GameHost.Bundle("grass.png", "sand.png"));
+			Put("ui3", Bundle("frame.png"));
+			Put("ground", Bundle("ground.png"));
+			Put("tiles", Bundle("grass.png", "sand.png"));
 			Material one = new Material((Shader)null), two = new Material((Shader)null);
-			game.Lua(@"function load(m1, m2)
+			Lua(@"function load(m1, m2)
 				im:LoadDependImage('ui3', mark('dep'))
 				im:LoadImageAb('icons', 'sword', mark('pre'))
 				im:LoadTexture('ground', m1, mark('t1'))
 				im:LoadTexture('tiles', 'sand', m2, mark('t2'))
 			end");
-			game.Call("load", one, two);
+			Call("load", one, two);
 			Assert.True(Got("dep") && Got("pre") && Got("t1") && Got("t2"));
 			Assert.Equal("ground", one.mainTexture.name);
 			Assert.Equal("sand", two.mainTexture.name);
 
 			Image frame = NewImage(), sword = NewImage();
-			game.Lua("function now(a, b) im:LoadImage2('nobundle', 'frame', a) im:LoadImage2('icons', 'sword', b) end");
-			game.Call("now", frame, sword);
+			Lua("function now(a, b) im:LoadImage2('nobundle', 'frame', a) im:LoadImage2('icons', 'sword', b) end");
+			Call("now", frame, sword);
 			Assert.Equal("sword", sword.sprite.name);
-			Assert.True(game.Until(() => frame.sprite != null));
+			Assert.True(RunUntil(() => frame.sprite != null, 300));
 			Assert.True(frame.enabled);
 			Assert.Equal("frame", frame.sprite.name);
 
-			game.Get<ImageManger>().ClearAllUiPic();
+			Get<ImageManger>().ClearAllUiPic();
 			Assert.Null(sword.sprite);
 			Assert.False(sword.enabled);
 			Assert.Equal("frame", frame.sprite.name);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 using LuaFramework;
 using Player;
@@ -13,43 +12,25 @@ namespace Game.Tests
 	// J08: after the player's start, Lua starts the usage log as the game's scripts would: LogManager has no wrap, so it is
 	// reached by reflection as a component of the managers' object (LuaHelper.GetGameManager().gameObject), and SetLogIP
 	// gets the log address; records arrive at the log stand-in as Base64 JSON in the form field "txt".
-	public class LogTests : IDisposable
+	public class LogTests : PlayerStart
 	{
-		const string Log = "local log = LuaFramework.LuaHelper.GetGameManager().gameObject:GetComponent(typeof(LuaFramework.LogManager))\n";
-		readonly string data = Path.Combine(Path.GetTempPath(), "game-tests", "log-" + Guid.NewGuid().ToString("N"));
-		StandInServers servers;
-		LuaManager lua;
+		const string Lm = "local log = LuaFramework.LuaHelper.GetGameManager().gameObject:GetComponent(typeof(LuaFramework.LogManager))\n";
 
-		public LogTests()
-		{
-			Debug.echo = false;
-		}
-
-		public void Dispose()
+		public override void Dispose()
 		{
 			AppConst.bUseVelroZoSDK = false;
-			if (servers != null)
-				servers.Dispose();
-			EngineLoop.Reset();
+			base.Dispose();
 		}
 
 		// The player's start with the boot content, the log on or off (AppConst.bUseVelroZoSDK, a build switch).
 		void Boot(bool logOn)
 		{
 			AppConst.bUseVelroZoSDK = logOn;
-			EngineLoop.Reset();
-			Scene.SetPaths(data);
-			servers = StandInServers.Start(Path.Combine(Scene.RepoRoot, "stubs", "Servers", "content"), null, 0, 0, 0);
-			PlayerPrefs.SetString(SettingType.set_gateip.ToString(), "127.0.0.1:" + servers.GatewayPort);
-			PlayerPrefs.SetString(SettingType.set_cdn.ToString(), servers.HttpUrl + "cdn/");
-			GameObject main = Scene.Build();
-			lua = main.GetComponent<LuaManager>();
-			GameManager game = main.GetComponent<GameManager>();
-			Assert.True(EngineLoop.RunUntil(() => game.bInitGame, 3000));
+			Boot();
 		}
 
-		void Lua(string chunk) { lua.DoFileByByte("log", Encoding.UTF8.GetBytes(Log + chunk)); }
-		void StartLog() { Lua("log:SetLogIP('" + servers.HttpUrl + "log', '127.0.0.1')"); }
+		protected override StandInServers StartServers() { return Serve(Path.Combine(Scene.RepoRoot, "stubs", "Servers", "content")); }
+		void StartLog() { Lua(Lm + "log:SetLogIP('" + servers.HttpUrl + "log', '127.0.0.1')"); }
 
 		// Each record posted, as "col|str|label".
 		string[] Records
@@ -74,7 +55,7 @@ namespace Game.Tests
 			EngineLoop.RunFor(1);
 			Assert.Empty(servers.LogRecords);
 			StartLog();
-			Lua("log:AddDataToList('ui', 'open', 'panel'); log:AddTalkingDataGAEvent('login')");
+			Lua(Lm + "log:AddDataToList('ui', 'open', 'panel'); log:AddTalkingDataGAEvent('login')");
 			Assert.True(EngineLoop.RunUntil(() => Records.Contains("ui|open|panel"), 300));
 			string[] records = Records;
 			// queued by AddDataToCache before SetLogIP (the loading bar's steps), then the device, then the boot times held
@@ -107,7 +88,7 @@ namespace Game.Tests
 		{
 			Boot(false);
 			StartLog();
-			Lua("log:AddDataToList('ui', 'open', 'panel')");
+			Lua(Lm + "log:AddDataToList('ui', 'open', 'panel')");
 			EngineLoop.RunFor(3);
 			Assert.Empty(servers.LogRecords);
 		}

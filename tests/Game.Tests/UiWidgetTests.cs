@@ -12,15 +12,16 @@ namespace Game.Tests
 {
 	// J12: the UI widgets on objects the host builds, in the started game (sound, Lua, timers, server clock).
 	// ProgressBar and InputAndSliderGroup + sliderList run through their bindings in BindingUiTests; tips in WidgetTests.
-	public class UiWidgetTests : IDisposable
+	public class UiWidgetTests : PlayerStart
 	{
-		readonly GameHost game = new GameHost();
-		readonly GameObject root = new GameObject("panel_widgets");
+		readonly GameObject root;
 		readonly List<string> clicks = new List<string>();
 
 		public UiWidgetTests()
 		{
-			game.Lua(@"
+			Boot();
+			root = new GameObject("panel_widgets");
+			Lua(@"
 				calls = {}
 				function log(...) calls[#calls + 1] = table.concat({ ... }, ',') end
 				function seen() return table.concat(calls, ' ') end
@@ -28,9 +29,7 @@ namespace Game.Tests
 				panel_widgets = { onlink = log }");
 		}
 
-		public void Dispose() { game.Dispose(); }
-
-		string Seen { get { return (string)game.Call("seen"); } }
+		string Seen { get { return (string)Call("seen"); } }
 		static PointerEventData At(float y) { return new PointerEventData(null) { position = new Vector2(0, y) }; }
 		static RectTransform Rect(GameObject go, float w, float h) { RectTransform r = (RectTransform)go.transform; r.sizeDelta = new Vector2(w, h); return r; }
 
@@ -44,7 +43,7 @@ namespace Game.Tests
 		[Fact]
 		public void ButtonsAnimateThePressClickAfterTheTweenPlayTheSoundAndTellTheGuide()
 		{
-			game.Put("effect_click_01", GameHost.Bundle("effect_click_01.ogg"));
+			Put("effect_click_01", Bundle("effect_click_01.ogg"));
 			Btn<UIButton>("b0").SetBtnSound("effect_click_01", "");
 			Btn<UIButton1>("b1").SetBtnSound("", "");
 			Btn<UIButton2>("b2").SetBtnSound("", "");
@@ -54,11 +53,11 @@ namespace Game.Tests
 			EventSystem.Send<IPointerDownHandler>(b0, At(0));
 			EngineLoop.Run(2);
 			Assert.True(b0.transform.localScale.x < 1f);
-			Assert.True(game.Until(() => game.Main.transform.Find("effect_click_01") != null));
-			Assert.True(game.Main.transform.Find("effect_click_01").GetComponent<AudioSource>().isPlaying);
+			Assert.True(RunUntil(() => game.gameObject.transform.Find("effect_click_01") != null, 300));
+			Assert.True(game.gameObject.transform.Find("effect_click_01").GetComponent<AudioSource>().isPlaying);
 			EventSystem.Send<IPointerUpHandler>(b0, At(0));
 			Assert.Empty(clicks);
-			Assert.True(game.Until(() => clicks.Count == 1, 20));
+			Assert.True(RunUntil(() => clicks.Count == 1, 20));
 			Assert.Equal(Vector3.one, b0.transform.localScale);
 
 			EventSystem.Send<IPointerDownHandler>(b0, At(0));
@@ -106,8 +105,8 @@ namespace Game.Tests
 			badge.transform.localPosition = new Vector3(5, 5, 0);
 			row0.gameObject.AddComponent<UIChildChangeParent>().ChildData.Add(new UIChildChangeParent.ChangeData { NowParent = scroll.transform, ChildTrans = { badge.transform } });
 			UIChildChangeCtr change = list.gameObject.AddComponent<UIChildChangeCtr>();
-			game.Lua("function more(s) s:SetLuaFun(function() log('more') end) end");
-			game.Call("more", scroll);
+			Lua("function more(s) s:SetLuaFun(function() log('more') end) end");
+			Call("more", scroll);
 
 			list.RefreshList(5);
 			Assert.Equal(new[] { -40f, -90f, -140f }, Enumerable.Range(0, 3).Select(i => ((RectTransform)scroll.content.GetChild(i)).anchoredPosition.y));
@@ -143,9 +142,9 @@ namespace Game.Tests
 			TypeWriteText typer = Node(dialog, "text", typeof(Text)).AddComponent<TypeWriteText>();
 			typer.SetText("Hi <color=#ff0000>yo</color>!", "Bob", 0.2f, 0.1f, null, () => clicks.Add("next"), 0.3f, true, () => clicks.Add("typed"));
 			Text said = typer.GetComponent<Text>();
-			Assert.True(game.Until(() => said.text == "Hi <color=#ff0000>y</color>"));
+			Assert.True(RunUntil(() => said.text == "Hi <color=#ff0000>y</color>", 300));
 			Assert.Equal("Bob", dialog.transform.Find("name/Text").GetComponent<Text>().text);
-			Assert.True(game.Until(() => clicks.Count == 2));
+			Assert.True(RunUntil(() => clicks.Count == 2, 300));
 			Assert.Equal("Hi <color=#ff0000>y</color><color=#ff0000>o</color>!", said.text);
 			Assert.Equal("typed next", string.Join(" ", clicks));
 			typer.SetText("Long line", "", 0f, 1f, null, () => clicks.Add("closed"));
@@ -185,7 +184,7 @@ namespace Game.Tests
 			}
 			Assert.Equal(new[] { -20f, -50f, -80f }, texts.Select(t => t.localPosition.y));
 			textList.RemoveChild(texts[0]);
-			Assert.True(game.Until(() => texts[1].parent == lines.transform));
+			Assert.True(RunUntil(() => texts[1].parent == lines.transform, 300));
 			Assert.Equal(new[] { -20f, -50f }, texts.Skip(1).Select(t => Mathf.Round(t.localPosition.y)));
 			Assert.Equal(60f, ((RectTransform)lines.transform).sizeDelta.y);
 
@@ -216,7 +215,7 @@ namespace Game.Tests
 			Assert.False(tower.mOwnerHead.gameObject.activeSelf);
 			EngineLoop.RunFor(1.1f);
 			Assert.Equal("1s ", tower.mTime.text);
-			Assert.True(game.Until(() => !tower.gameObject.activeSelf, 120));
+			Assert.True(RunUntil(() => !tower.gameObject.activeSelf, 120));
 		}
 
 		[Fact]

@@ -13,30 +13,25 @@ namespace Game.Tests
 {
 	// J07: the update at the player's start against stand-in servers serving a content folder each test writes; Lua drives
 	// UpdateManager through reflection, as the stand-in update_check does.
-	public class UpdateTests : IDisposable
+	public class UpdateTests : PlayerStart
 	{
 		const string Um = "local um = LuaFramework.LuaHelper.GetGameManager().gameObject:GetComponent(typeof(LuaFramework.UpdateManager))\n";
 		const string Pad = " -- padding past the hundred bytes a gateway chunk must exceed ..........................................";
 		readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests", "update-" + Guid.NewGuid().ToString("N"));
-		StandInServers servers;
-		GameObject main;
-		LuaManager lua;
 
 		public UpdateTests()
 		{
-			Debug.echo = false;
+			data = Path.Combine(dir, "data");
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			AppConst.LuaBundleMode = AppConst.LuaServerMode = false;
-			if (servers != null)
-				servers.Dispose();
-			EngineLoop.Reset();
+			base.Dispose();
 		}
 
-		void Put(string path, string text) { Put(path, Encoding.UTF8.GetBytes(text)); }
-		void Put(string path, byte[] bytes)
+		void Write(string path, string text) { Write(path, Encoding.UTF8.GetBytes(text)); }
+		void Write(string path, byte[] bytes)
 		{
 			string file = Path.Combine(dir, "content", path);
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -44,7 +39,7 @@ namespace Game.Tests
 		}
 
 		// The gateway's version.txt, read by update_check.connectserver.
-		void Version(string abversion) { Put("gateway/version.txt", "{\"gameversion\":\"1.0.0\",\"fileversion\":2,\"abversion\":{" + abversion + "}}"); }
+		void Version(string abversion) { Write("gateway/version.txt", "{\"gameversion\":\"1.0.0\",\"fileversion\":2,\"abversion\":{" + abversion + "}}"); }
 
 		static byte[] Zip(string entry, string text)
 		{
@@ -55,28 +50,16 @@ namespace Game.Tests
 			return ms.ToArray();
 		}
 
-		// One start as the player does it, on this test's content; the servers stay up for the next start.
-		void Boot()
+		// Any free ports, but the developer Lua fetch, whose address UpdateManager builds on :9999; the servers stay up for the next start.
+		protected override StandInServers StartServers()
 		{
-			EngineLoop.Reset();
-			Scene.SetPaths(Path.Combine(dir, "data"));
-			if (servers == null)
-			{
-				// any free ports, but the developer Lua fetch, whose address UpdateManager builds on :9999
-				servers = StandInServers.Start(Path.Combine(dir, "content"), null, 0, 0, AppConst.LuaServerMode ? StandInServers.DefaultHttpPort : 0);
-				PlayerPrefs.SetString(SettingType.set_gateip.ToString(), "127.0.0.1:" + servers.GatewayPort);
-				PlayerPrefs.SetString(SettingType.set_cdn.ToString(), servers.HttpUrl + "cdn/");
-			}
-			main = Scene.Build();
-			lua = main.GetComponent<LuaManager>();
-			GameManager game = main.GetComponent<GameManager>();
-			Assert.True(EngineLoop.RunUntil(() => game.bInitGame, 3000));
+			return Serve(Path.Combine(dir, "content"), AppConst.LuaServerMode ? StandInServers.DefaultHttpPort : 0);
 		}
 
 		// Runs a chunk; its results with Lua numbers as long.
-		object[] Lua(string chunk)
+		new object[] Lua(string chunk)
 		{
-			return (lua.DoFileByByte("test", Encoding.UTF8.GetBytes(chunk)) ?? new object[0]).Select(o => o is double || o is long ? Convert.ToInt64(o) : o).ToArray();
+			return (base.Lua(chunk) ?? new object[0]).Select(o => o is double || o is long ? Convert.ToInt64(o) : o).ToArray();
 		}
 
 		object Get(string expr) { return Lua("return " + expr)[0]; }
@@ -86,7 +69,7 @@ namespace Game.Tests
 		{
 			bool? found = null;
 			EngineLoop.Run(60);
-			main.GetComponent<DBManager>().SetDBCtr(DBCtrlType.Type_Get, key, null, d => found = d.bSucces);
+			Get<DBManager>().SetDBCtr(DBCtrlType.Type_Get, key, null, d => found = d.bSucces);
 			Assert.True(EngineLoop.RunUntil(() => found != null, 300));
 			return found.Value;
 		}
@@ -96,16 +79,16 @@ namespace Game.Tests
 		{
 			AppConst.LuaBundleMode = true;
 			Version("\"lua\":2,\"ui3\":2");
-			Put("cdn/android/AB/2/lua", Zip("probe.lua", "PROBE = 'from the lua bundle'"));
-			Put("cdn/android/AB/2/ui3", Zip("icon.png", "not really a png"));
+			Write("cdn/android/AB/2/lua", Zip("probe.lua", "PROBE = 'from the lua bundle'"));
+			Write("cdn/android/AB/2/ui3", Zip("icon.png", "not really a png"));
 			Boot();
 			Assert.Equal("done", Get("update_check.state"));
 			Assert.Equal(1, Requests("GET /cdn/android/AB/2/lua 200"));
 			Assert.True(HasRow("lua") && HasRow("ui3") && HasRow("uy_local_version"));
-			lua.DoFile("probe");
+			Get<LuaManager>().DoFile("probe");
 			Assert.Equal("from the lua bundle", Get("PROBE"));
 			Image image = new GameObject("pic").AddComponent<Image>();
-			main.GetComponent<ImageManger>().LoadImage("icon", image);
+			Get<ImageManger>().LoadImage("icon", image);
 			Assert.Equal("icon", image.sprite.name);
 
 			Boot();
@@ -117,7 +100,7 @@ namespace Game.Tests
 		public void FailedDownloadIsRetriedThenListedAndNeverStoredAsDone()
 		{
 			Version("\"lua\":2,\"gone\":2");
-			Put("cdn/android/AB/2/lua", Zip("probe.lua", "PROBE = 1"));
+			Write("cdn/android/AB/2/lua", Zip("probe.lua", "PROBE = 1"));
 			Boot();
 			Assert.Equal(2, Requests("GET /cdn/android/AB/2/gone 404"));
 			Assert.Equal(new object[] { 2L, null, 2L }, Lua("return update_check.errortable.gone, update_check.donelist.gone, update_check.donelist.lua"));
@@ -135,9 +118,9 @@ namespace Game.Tests
 		public void GatewayFilesAndRequestsRunAsLuaAndProtoAllIsStored()
 		{
 			Version("");
-			Put("gateway/cfg.txt", "GATE_CFG = (GATE_CFG or 0) + 1" + Pad);
-			Put("gateway/short.txt", "SHORT = true");
-			Put("gateway/proto.lua", "PROTO_RUNS = (PROTO_RUNS or 0) + 1" + Pad);
+			Write("gateway/cfg.txt", "GATE_CFG = (GATE_CFG or 0) + 1" + Pad);
+			Write("gateway/short.txt", "SHORT = true");
+			Write("gateway/proto.lua", "PROTO_RUNS = (PROTO_RUNS or 0) + 1" + Pad);
 			Boot();
 			object[] r = Lua(Um + "local ip, port = '127.0.0.1', " + servers.GatewayPort + "\n" +
 				"return um:ConnectGateWayByIp(ip, port, ip, port, 'cfg', function() called = true end),\n" +
@@ -193,8 +176,8 @@ namespace Game.Tests
 		{
 			AppConst.LuaServerMode = true;
 			Version("");
-			Put("FileList.txt", "lua/main.lua,lua/absent.lua");
-			Put("lua/main.lua", "FETCHED = 'main from the server'");
+			Write("FileList.txt", "lua/main.lua,lua/absent.lua");
+			Write("lua/main.lua", "FETCHED = 'main from the server'");
 			Boot();
 			Assert.Equal("main from the server", Get("FETCHED"));
 			Assert.Null(Get("GAME_STARTED"));
