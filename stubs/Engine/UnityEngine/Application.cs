@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static bool runInBackground;
 		public static bool isPlaying = true;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		internal static bool quitRequested;
 
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -69,8 +68,6 @@ namespace UnityEngine
 		public static void LogWarning(object msg, Object context) { Write(LogType.Warning, msg); }
 		public static void LogError(object msg) { Write(LogType.Error, msg); }
 		public static void LogError(object msg, Object context) { Write(LogType.Error, msg); }
-		public static void LogFormat(string f, params object[] a) { Write(LogType.Log, string.Format(f, a)); }
-		public static void LogErrorFormat(string f, params object[] a) { Write(LogType.Error, string.Format(f, a)); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e, e.StackTrace); }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
@@ -115,7 +112,6 @@ namespace UnityEngine
 		public static string GetString(string key, string def) { return Get(key, def); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
@@ -154,20 +150,18 @@ namespace UnityEngine
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static void UnloadUnusedAssets() { }
-		public static void UnloadAsset(Object o) { }
 	}
 
 	public static class Screen
 	{
 		public static int width = 1280;
 		public static int height = 720;
-		public static float dpi = 160f;
 		public static int sleepTimeout;
 		public static bool fullScreen;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 	public struct Touch
@@ -185,15 +179,10 @@ namespace UnityEngine
 		public static bool[] mouseButtons = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 		public static List<Touch> touches = new List<Touch>();
 		public static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		public static bool multiTouchEnabled = true;
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int i) { return touches[i]; }
-		public static bool GetMouseButton(int b) { return mouseButtons[b]; }
 		public static bool GetMouseButtonDown(int b) { return mouseDown[b]; }
-		public static bool GetMouseButtonUp(int b) { return mouseUp[b]; }
 		public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-		public static bool GetKey(KeyCode k) { return keysDown.Contains(k); }
-		public static float GetAxis(string axis) { return 0f; }
 	}
 
 	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
@@ -209,6 +198,5 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 }

@@ -113,11 +113,8 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
-		public static float fixedTime { get { return time; } }
 
 		internal static void Advance(float dt)
 		{

@@ -16,7 +16,6 @@ namespace UnityEngine
 		Transform trans;
 		public string tag = "Untagged";
 		public int layer;
-		public bool isStatic;
 		// A prefab loaded from an AssetBundle: active itself but outside the scene, like the engine's assets.
 		internal bool isAsset;
 
@@ -132,10 +131,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string method, object value, SendMessageOptions options)
 		{
 			foreach (GameObject g in Tree(false).ToArray()) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-		}
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = trans; t != null; t = t.parent) t.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		internal static IEnumerable<GameObject> All() { return roots.ToArray().SelectMany(r => r.Tree(true)); }

@@ -93,7 +93,6 @@ namespace UnityEngine
 		[NotCopied] internal bool started;
 		[NotCopied] internal readonly List<Coroutine> routines = new List<Coroutine>();
 		[NotCopied] internal readonly List<KeyValuePair<string, float[]>> invokes = new List<KeyValuePair<string, float[]>>();
-		public bool useGUILayout = true;
 
 		public static void print(object message) { Debug.Log(message); }
 

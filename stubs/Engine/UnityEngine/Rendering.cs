@@ -35,14 +35,11 @@ namespace UnityEngine
 			return true;
 		}
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void Apply() { }
 		public void Apply(bool mipmaps) { }
 		public byte[] EncodeToPNG() { return imageBytes; }
 		public byte[] EncodeToJPG() { return imageBytes; }
-		public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
 	}
 
 	public class RenderTexture : Texture
@@ -56,7 +53,6 @@ namespace UnityEngine
 		public Rect rect;
 		public Vector2 pivot;
 		public float pixelsPerUnit = 100f;
-		public Vector4 border;
 		public static Sprite Create(Texture2D tex, Rect rect, Vector2 pivot) { return Create(tex, rect, pivot, 100f); }
 		public static Sprite Create(Texture2D tex, Rect rect, Vector2 pivot, float ppu)
 		{
@@ -86,19 +82,16 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public int renderQueue;
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; foreach (var p in source.props) props[p.Key] = p.Value; }
 		public void SetTextureOffset(string prop, Vector2 offset) { props[prop + "_ST"] = offset; if (prop == "_MainTex") mainTextureOffset = offset; }
 		public Vector2 GetTextureOffset(string prop) { object v; return props.TryGetValue(prop + "_ST", out v) ? (Vector2)v : Vector2.zero; }
 		public void SetTexture(string prop, Texture t) { props[prop] = t; if (prop == "_MainTex") mainTexture = t; }
-		public Texture GetTexture(string prop) { object v; return props.TryGetValue(prop, out v) ? (Texture)v : null; }
 		public void SetColor(string prop, Color c) { props[prop] = c; if (prop == "_Color") color = c; }
 		public Color GetColor(string prop) { object v; return props.TryGetValue(prop, out v) ? (Color)v : (prop == "_Color" ? color : Color.white); }
 		public void SetFloat(string prop, float f) { props[prop] = f; }
 		public float GetFloat(string prop) { object v; return props.TryGetValue(prop, out v) ? (float)v : 0f; }
-		public bool HasProperty(string prop) { return true; }
 	}
 
 	public class Renderer : Component
@@ -106,17 +99,14 @@ namespace UnityEngine
 		Material mat;
 		public bool enabled = true;
 		public int sortingOrder;
-		public int sortingLayerID;
 		public string sortingLayerName = "Default";
 		public Material sharedMaterial;
-		public Material[] sharedMaterials = new Material[0];
 		/// <summary>Like the engine, the first read makes the renderer its own copy of the shared material.</summary>
 		public Material material
 		{
 			get { if (mat == null) mat = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null); return mat; }
 			set { mat = value; }
 		}
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class Mesh : Object
@@ -135,7 +125,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public class RuntimeAnimatorController : Object { }
@@ -155,34 +144,18 @@ namespace UnityEngine
 		public void Play(int hash) { Play(hash, -1, 0f); }
 		public void Play(int hash, int layer) { Play(hash, layer, 0f); }
 		public void Play(int hash, int layer, float normalizedTime) { currentState = hash.ToString(); stateTime = normalizedTime; }
-		public void CrossFade(string state, float t) { Play(state); }
-		public void SetTrigger(string p) { parameters[p] = true; }
-		public void ResetTrigger(string p) { parameters.Remove(p); }
 		public void SetBool(string p, bool v) { parameters[p] = v; }
-		public void SetInteger(string p, int v) { parameters[p] = v; }
 		public void SetFloat(string p, float v) { parameters[p] = v; }
-		public bool GetBool(string p) { object v; return parameters.TryGetValue(p, out v) && (bool)v; }
 		public int GetInteger(string p) { object v; return parameters.TryGetValue(p, out v) ? (int)v : 0; }
 		public float GetFloat(string p) { object v; return parameters.TryGetValue(p, out v) ? (float)v : 0f; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { name = currentState, normalizedTime = stateTime }; }
-	}
-	public struct AnimatorStateInfo
-	{
-		internal string name;
-		public float normalizedTime;
-		public bool IsName(string n) { return name == n; }
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
 	public class Canvas : Behaviour
 	{
 		public bool overrideSorting;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public RenderMode renderMode;
-		public Camera worldCamera;
 		public float scaleFactor = 1f;
-		public static void ForceUpdateCanvases() { }
 	}
 	public class CanvasRenderer : Component
 	{
@@ -190,14 +163,11 @@ namespace UnityEngine
 		public float alpha = 1f;
 		public void SetColor(Color c) { color = c; }
 		public Color GetColor() { return color; }
-		public void SetAlpha(float a) { alpha = a; }
-		public float GetAlpha() { return alpha; }
 	}
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
 	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
