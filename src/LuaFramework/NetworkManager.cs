@@ -310,6 +310,7 @@ namespace LuaFramework
 
             bool success = false;
             success = connect.AsyncWaitHandle.WaitOne(nWaitTime, bWait);
+            bNetwork_valiable = success;
  
             if (!success)
             {
