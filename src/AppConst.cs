@@ -7,7 +7,7 @@
 public static class AppConst
 {
 	public static bool bLog = true;
-	public static bool bUseVelroZoSDK = false;
+	public static bool bUseVelroZoSDK = true;
 	public static int nLoginType = 0;
 	public static string strGameVersion = "1.0.0";
 	public static string strDBVersion = "1";

@@ -25,6 +25,7 @@ namespace Game.Tests
 			AppFacade.Instance.AddManager("ChatManager", chat);
 			AppFacade.Instance.AddManager("ImageManager", go.AddComponent<ImageManger>());
 			AppFacade.Instance.AddManager("DBManager", go.AddComponent<DBManager>());
+			AppFacade.Instance.AddManager("SDK", go.AddComponent<SDKManager>());
 			lua.InitStart();
 			Run("_GameData = { user_info = { id = 7, name = 'me' } } GetTable('_GameData.user_info')");
 		}

@@ -16,17 +16,12 @@ namespace Game.Tests
 	{
 		const string Lm = "local log = LuaFramework.LuaHelper.GetGameManager().gameObject:GetComponent(typeof(LuaFramework.LogManager))\n";
 
+		readonly bool sdkSwitch = AppConst.bUseVelroZoSDK;
+
 		public override void Dispose()
 		{
-			AppConst.bUseVelroZoSDK = false;
+			AppConst.bUseVelroZoSDK = sdkSwitch;
 			base.Dispose();
-		}
-
-		// The player's start with the boot content, the log on or off (AppConst.bUseVelroZoSDK, a build switch).
-		void Boot(bool logOn)
-		{
-			AppConst.bUseVelroZoSDK = logOn;
-			Boot();
 		}
 
 		protected override StandInServers StartServers() { return Serve(Path.Combine(Scene.RepoRoot, "stubs", "Servers", "content")); }
@@ -51,7 +46,7 @@ namespace Game.Tests
 		[Fact]
 		public void LuaStartsTheLogAndWhatWasHeldOrQueuedIsPosted()
 		{
-			Boot(true);
+			Boot();
 			EngineLoop.RunFor(1);
 			Assert.Empty(servers.LogRecords);
 			StartLog();
@@ -76,7 +71,7 @@ namespace Game.Tests
 		[Fact]
 		public void OnlineTimeTicksEveryFiveMinutesOnceTheLogRuns()
 		{
-			Boot(true);
+			Boot();
 			EngineLoop.RunFor(1);
 			StartLog();
 			EngineLoop.RunFor(600, 1f);
@@ -86,7 +81,8 @@ namespace Game.Tests
 		[Fact]
 		public void LogSwitchedOffPostsNothing()
 		{
-			Boot(false);
+			AppConst.bUseVelroZoSDK = false; // the build switch off
+			Boot();
 			StartLog();
 			Lua(Lm + "log:AddDataToList('ui', 'open', 'panel')");
 			EngineLoop.RunFor(3);

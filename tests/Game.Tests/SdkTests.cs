@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J20: the SDKs started with AppConst.bUseVelroZoSDK, analytics, payment and the native helpers.
+	// J20: the SDKs started on the program's default AppConst.bUseVelroZoSDK, analytics, payment and the native helpers.
 	public class SdkTests : PlayerStart
 	{
 		// Only a purchase the store has not answered leaves an order open; the billing stand-in never gets that far.
@@ -21,7 +21,6 @@ namespace Game.Tests
 		public override void Dispose()
 		{
 			base.Dispose();
-			AppConst.bUseVelroZoSDK = false;
 			AndroidJavaObject.Answers.Clear();
 			AndroidInAppPurchaseManager.ActionBillingSetupFinished = AndroidInAppPurchaseManager.ActionRetrieveProducsFinished = null;
 			AndroidInAppPurchaseManager.ActionProductPurchased = AndroidInAppPurchaseManager.ActionProductConsumed = null;
@@ -32,13 +31,12 @@ namespace Game.Tests
 			SDKManager.bInitSdk = false;
 		}
 
-		// Boots with the SDKs on (and the Java activity when asked), the player logged in as 77, and the shop's Lua.
+		// Boots as the program does (and with the Java activity when asked), the player logged in as 77, and the shop's Lua.
 		void Start(bool activity)
 		{
 			SdkCalls.Clear();
 			AndroidJavaObject.Calls.Clear();
 			AndroidJavaObject.Answers.Clear();
-			AppConst.bUseVelroZoSDK = true;
 			if (activity)
 				AndroidJavaObject.Answers["currentActivity"] = new AndroidJavaObject("activity");
 			Boot();
