@@ -432,6 +432,7 @@ namespace LuaFramework
         IEnumerator DownLoadByHash(Hashtable hash)
         {
             nUpdateCount++;
+            ErrorList.Clear();
             float fTime = Time.realtimeSinceStartup;
             Logmager.AddDataToList("boot", "startdownload", "boot");
             gamemager.SetGameStartLog(GameStartTimeNode.Game_DownLoadBundle);

@@ -115,6 +115,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMandatoryUpdateWithAFileStillMissingAfterTheRetryIsNotSavedAsDone()
+		{
+			// late_pack fails at the start and is on the CDN by the next round; gone never is
+			Version("\"late_pack\":2");
+			Boot();
+			Write("cdn/android/AB/2/late_pack", Zip("late.lua", "LATE = 1"));
+			Lua(Um + "update_check.updatetable, update_check.errortable = { late_pack = 2, gone = 2 }, {}\n" +
+				"um:StartUpdateData('" + servers.HttpUrl + "cdn/', 2, true); GetTable('update_check.updatetable')");
+			Assert.True(EngineLoop.RunUntil(() => "done".Equals(Get("update_check.state")) ||
+				Requests("GET /cdn/android/AB/2/gone 404") == 4 && Get("update_check.errortable.gone") != null, 900));
+			Assert.Equal("update", Get("update_check.state"));
+			Assert.Equal(new object[] { 2L, 2L }, Lua("return update_check.errortable.gone, update_check.donelist.late_pack"));
+			Assert.Equal(1, Requests("GET /cdn/android/AB/2/late_pack 200"));
+		}
+
+		[Fact]
 		public void GatewayFilesAndRequestsRunAsLuaAndProtoAllIsStored()
 		{
 			Version("");
