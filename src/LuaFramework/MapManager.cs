@@ -268,6 +268,8 @@ namespace LuaFramework
 			{
 				case WorldBuildType.Type_City:
 					ExternFunction.SetAct(build.flagTrans, -10);
+					string strFlag = FlagHash != null ? FlagHash[(double)data.GetFlag()] as string : null;
+					imagemager.LoadImage2("worldbuild", strFlag ?? "w4", build.flag);
 					Hashtable captive = data.GetCaptive();
 					build.bCaptive = captive != null && captive.Count > 0;
 					ExternFunction.SetAct(build.HeroCaptiveBg.transform, build.bCaptive ? -10 : -3000);

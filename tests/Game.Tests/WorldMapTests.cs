@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using LuaFramework;
 using UnityEngine;
@@ -16,7 +17,7 @@ namespace Game.Tests
 			mapview = { ClickMap = function(x, y) note('map', x, y) end, ClickCaptiveHero = function(x, y) note('captive', x, y) end,
 				ClickGovernment = function() note('government') end, ClickWonder = function(n) note('wonder', n) end }
 			panel_landmap = { ClickLandMap = function(v) note('land', math.floor(v.x + 0.5), math.floor(v.y + 0.5)) end }
-			function city(x, y, status) return { type = 0, x = x, y = y, name = 'Luoyang', owner = 7, level = 5, flag = 2, city_status = status,
+			function city(x, y, status, flag) return { type = 0, x = x, y = y, name = 'Luoyang', owner = 7, level = 5, flag = flag or 2, city_status = status,
 				captives = { list = { { id = 1 } } }, alliance = { abbr = 'HAN', id = 9 } } end
 			function res(x, y) return { type = 1, x = x, y = y, name = 'Iron', owner = 8, level = 3, res_type = 2, status = 1 } end
 			_GameData = { user_info = { id = 7, name = 'me' }, grid_info = { city(4, 10, 3), res(5, 11),
@@ -101,6 +102,17 @@ namespace Game.Tests
 			Assert.False(world.gameObject.activeSelf);
 			Assert.Null(map.GetBuildByXY(4, 10));
 			Assert.True(city.transform.localPosition.z < -300 && effects[0] == null);
+		}
+
+		[Fact]
+		public void CitiesShowTheFlagFlagDataNamesForTheirIdAndAnUnknownIdTheDefault()
+		{
+			Boot();
+			Put("worldbuild", Bundle("w1.png", "w2.png", "w3.png", "w4.png"));
+			Lua("flag_data = { [1] = 'w1', [2] = 'w2', [3] = 'w3' } GetTable('flag_data')");
+			Lua(Input.Replace("grid_info = { city(4, 10, 3),", "grid_info = { city(4, 10, 3), city(8, 10, 0, 1), city(12, 10, 0, 9),"));
+			Func<int, string> flag = x => { BuildData b = View(x, 10); return b == null || b.flag.sprite == null ? null : b.flag.sprite.name; };
+			Assert.True(RunUntil(() => flag(4) == "w2" && flag(8) == "w1" && flag(12) == "w4"));
 		}
 
 		[Fact]
