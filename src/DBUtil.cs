@@ -124,7 +124,7 @@ public class DBUtil<T>
 			}
 
 			foreach (Column temcom in normalColumn) {
-				query.Bind (temcom.ColumnValue.ToString());
+				BindColumnValue (query, temcom.ColumnValue);
 			}
 			if (primaryColumn!=null) {
 				query.Bind (primaryColumn.ColumnValue.ToString());
@@ -147,7 +147,7 @@ public class DBUtil<T>
 				return false;
 			}
 			foreach (Column temcom in columns) {
-				query.Bind (temcom.ColumnValue.ToString());
+				BindColumnValue (query, temcom.ColumnValue);
 			}
 			query.Step ();
 			query.Release ();
@@ -179,7 +179,7 @@ public class DBUtil<T>
 		foreach (Column temcom in columns) {
 
 			if (temcom.ColumnType == typeof(string)) {
-				query.Bind (temcom.ColumnValue.ToString());
+				query.Bind ((string)temcom.ColumnValue ?? "");
 
 			} else if (temcom.ColumnType == typeof(int)) {
 
@@ -276,7 +276,7 @@ public class DBUtil<T>
 			return false;
 		}
 		foreach (Column temcom in normalColumn) {
-			query.Bind (temcom.ColumnValue.ToString());
+			BindColumnValue (query, temcom.ColumnValue);
 		}
 		if (primaryColumn!=null) {
 			query.Bind (primaryColumn.ColumnValue.ToString());
@@ -321,6 +321,14 @@ public class DBUtil<T>
 			}
 		}
 		return normalColumn.ToArray ();
+	}
+
+	static void BindColumnValue(SQLiteQuery query, object value){
+		if (value is byte[]) {
+			query.Bind ((byte[])value);
+		} else {
+			query.Bind (value == null ? "" : value.ToString());
+		}
 	}
 
 
