@@ -220,6 +220,10 @@ public static class DataConver
         string strValue = strTbleName;
         
         LuaTable table = luastate.GetTable(strTbleName);
+        if (table == null)
+        {
+            return 0;
+        }
         luastate.Push(table);
         int nIndex = LuaDLL.lua_gettop(L);
         Hashtable hashValue = ParseTable(luastate, L, nIndex);
