@@ -63,7 +63,9 @@ namespace Elnonia.EmojiAssist
                         {
                             int gidx = glyphIndex - ist.firstGlyphIndex;
                             var hdr = ist.indexSubHeader;
-                            var offs = (ist.indexSubElem as EBLC_IndexSubElem_Format1).offsetArray[gidx];
+                            var fmt1 = ist.indexSubElem as EBLC_IndexSubElem_Format1;
+                            if (fmt1 == null) { Debug.LogError("unsupported index format"); break; }
+                            var offs = fmt1.offsetArray[gidx];
                             uint base_offs = hdr.imageDataOffset;
                             BinaryReader reader = font.reader;
                             if (hdr.imageFormat == 17)
@@ -85,8 +87,8 @@ namespace Elnonia.EmojiAssist
                                 {
                                     height = reader.ReadByte(),
                                     width = reader.ReadByte(),
-                                    BearingX = reader.ReadChar(),
-                                    BearingY = reader.ReadChar(),
+                                    BearingX = (char)reader.ReadSByte(),
+                                    BearingY = (char)reader.ReadSByte(),
                                     Advance = reader.ReadByte()
                                 };
                                 Debug.Log("height / width = " + gm.height + " , " + gm.width);
@@ -109,7 +111,7 @@ namespace Elnonia.EmojiAssist
             }
 
             var tex = new Texture2D(2, 2);
-            tex.LoadImage(bytes);
+            if (bytes != null && bytes.Length != 0) tex.LoadImage(bytes);
             tex.Apply();
 
             // Failed reads are not cached, so the next call for this character reads the font
@@ -147,7 +149,7 @@ namespace Elnonia.EmojiAssist
             {
                 // An Assets/ prefix is rewritten into the absolute data path. A missing file is
                 // only logged, and the read still goes ahead.
-                string path = ttfFile.Replace("Assets/", Application.dataPath + "/");
+                string path = ttfFile.StartsWith("Assets/") ? Application.dataPath + "/" + ttfFile.Substring("Assets/".Length) : ttfFile;
                 filePath = path;
                 if (!File.Exists(filePath)) { Debug.LogError("filePath = " + filePath + " doesnt exist"); }
                 return _GetGlyphForChar_TTF(ch);
