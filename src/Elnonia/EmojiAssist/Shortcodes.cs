@@ -27,9 +27,9 @@ namespace Elnonia.EmojiAssist {
 		}
 
 		public static string EmojifyRP(string _string) {
-			if (!string.IsNullOrEmpty(_string)) {
+			if (string.IsNullOrEmpty(_string)) {
 				List<string> replacableEmojis;
-				string newStr = Shortcodes.EmojifyExt(_string, out replacableEmojis);
+				string newStr = _string;
 				return newStr;
 			} else {
 				string rpString = string.Empty;
@@ -381,7 +381,7 @@ namespace Elnonia.EmojiAssist {
 				_shortCodes.Add(":european_castle:", "🏰");
 				_shortCodes.Add(":european_post_office:", "🏤");
 				_shortCodes.Add(":evergreen_tree:", "🌲");
-				_shortCodes.Add(":exclamation:", "❕");
+				_shortCodes.Add(":exclamation:", "❗");
 				_shortCodes.Add(":expressionless:", "😑");
 				_shortCodes.Add(":eyeglasses:", "👓");
 				_shortCodes.Add(":eyes:", "👀");
@@ -709,7 +709,7 @@ namespace Elnonia.EmojiAssist {
 				_shortCodes.Add(":purse:", "👛");
 				_shortCodes.Add(":pushpin:", "📌");
 				_shortCodes.Add(":put_litter_in_its_place:", "🚮");
-				_shortCodes.Add(":question:", "❔");
+				_shortCodes.Add(":question:", "❓");
 				_shortCodes.Add(":rabbit:", "🐰");
 				_shortCodes.Add(":rabbit2:", "🐇");
 				_shortCodes.Add(":racehorse:", "🐎");
@@ -733,7 +733,7 @@ namespace Elnonia.EmojiAssist {
 				_shortCodes.Add(":red_circle:", "🔴");
 				_shortCodes.Add(":registered:", "®");
 				_shortCodes.Add(":relaxed:", "☺");
-				_shortCodes.Add(":relieved:", "😥");
+				_shortCodes.Add(":relieved:", "😌");
 				_shortCodes.Add(":repeat:", "🔁");
 				_shortCodes.Add(":repeat_one:", "🔂");
 				_shortCodes.Add(":restroom:", "🚻");
@@ -764,7 +764,7 @@ namespace Elnonia.EmojiAssist {
 				_shortCodes.Add(":sandal:", "👡");
 				_shortCodes.Add(":santa:", "🎅");
 				_shortCodes.Add(":satellite:", "📡");
-				_shortCodes.Add(":satisfied:", "😌");
+				_shortCodes.Add(":satisfied:", "😆");
 				_shortCodes.Add(":saxophone:", "🎷");
 				_shortCodes.Add(":school:", "🏫");
 				_shortCodes.Add(":school_satchel:", "🎒");
