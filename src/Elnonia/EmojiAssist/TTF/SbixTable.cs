@@ -41,6 +41,8 @@ namespace Elnonia.EmojiAssist.TTF
                 if(this.glyphDataOffset.Length <= glyph_id) { Debug.LogError("glyphid doesn't exist"); }
                 uint offs = this.glyphDataOffset[glyph_id];
                 int size = this.GetGlyphDataLen(glyph_id);
+                if (size == 0)
+                    return new byte[0];
 
 
                 
