@@ -15,6 +15,7 @@ public class GoverShow : MonoBehaviour
     public GameObject govershowe;
     private float runTick;
     public float delay;
+    private bool running;
     // Use this for initialization
     void Start () {
 		
@@ -22,11 +23,20 @@ public class GoverShow : MonoBehaviour
      IEnumerator Randomeffect()
     {
        
+        running = true;
         runTick = Time.time;
         yield return new WaitForSeconds(Random.Range(5f,10f));
 		govershowe.SetActive(true);
         yield return new WaitForSeconds(2f);
         govershowe.SetActive(false);
+        running = false;
+    }
+    void OnDisable()
+    {
+        if (!gameObject.activeInHierarchy)
+        {
+            running = false;
+        }
     }
 	// Update is called once per frame
 	void Update () {
@@ -37,7 +47,7 @@ public class GoverShow : MonoBehaviour
 
         float now = Time.time;
 
-        if (now - runTick > delay)
+        if (!running && now - runTick > delay)
         {
             StartCoroutine(Randomeffect());
         }
