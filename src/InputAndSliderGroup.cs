@@ -99,7 +99,12 @@ public class InputAndSliderGroup : MonoBehaviour
             value = "0";
         }
 
-        float val = (float)(System.Convert.ToDouble(value));
+        double parsed;
+        if (!double.TryParse(value, out parsed))
+        {
+            return;
+        }
+        float val = (float)parsed;
         OnSliderChanged(val);
     }
 
@@ -140,7 +145,7 @@ public class InputAndSliderGroup : MonoBehaviour
         ulong min_max = min_cur + val;
         ulong total_max = parentScript.GetMaxValue();
         if (min_max >= total_max ) {
-            val -= (min_max - total_max);
+            val = (min_max - total_max > val) ? 0 : val - (min_max - total_max);
         }
 
         if (val < 0)
