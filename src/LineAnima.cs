@@ -338,7 +338,7 @@ public class LineAnima : MonoBehaviour
 
         Vector3 vDirX = Vector3.left;
         fLineAngle = Mathf.Acos(Vector3.Dot(vDir.normalized, vDirX));
-        fLineAngle = fLineAngle / 3.14f * 180;
+        fLineAngle = fLineAngle * Mathf.Rad2Deg;
         if(vDestLocal.y > vSrcLocal.y)
         {
             fLineAngle = -fLineAngle;
@@ -392,5 +392,11 @@ public class LineAnima : MonoBehaviour
 
         material.SetFloat("_W", _W);
         material.SetFloat("_H", _H);
+    }
+
+    void OnDestroy()
+    {
+        if (CurMaterial != null)
+            UnityEngine.Object.Destroy(CurMaterial);
     }
 }
