@@ -237,7 +237,7 @@ namespace LuaFramework
 
 			if(MsgCache.ContainsKey(info.nRoom))
 			{
-				if(MsgCache[info.nRoom].Count>=60)
+				if(MsgCache[info.nRoom].Count>=nMaxMsg)
 				{
 					MsgCache[info.nRoom].RemoveAt(0);
 				}
@@ -274,7 +274,7 @@ namespace LuaFramework
 
 			if(MsgCache.ContainsKey(info.nRoom))
 			{
-				if(MsgCache[info.nRoom].Count>=60)
+				if(MsgCache[info.nRoom].Count>=nMaxMsg)
 				{
 					MsgCache[info.nRoom].RemoveAt(0);
 				}
