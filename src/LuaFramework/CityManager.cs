@@ -444,8 +444,9 @@ namespace LuaFramework
                 GameObject.Destroy(BuildAnima[nPos], 1.0f);
                 BuildAnima[nPos] = null;
                 BuildAnima.Remove(nPos);
-                up.SetActive(false);
-                down.SetActive(false);
+                Transform posRoot = CityTrans.FindChild("Build").FindChild(nPos.ToString());
+                posRoot.FindChild("up").gameObject.SetActive(false);
+                posRoot.FindChild("down").gameObject.SetActive(false);
             }
         }
 
@@ -814,7 +815,7 @@ namespace LuaFramework
             vMovePos.x += 2048;
             vMovePos.y -= 1024;
             MoveScr.HandleScale(1f, vCenterScreen);
-            MoveScr.MoveTileToScreenPoint(vCenterScreen, vMovePos, 1.0f);
+            MoveScr.MoveTileToScreenPoint(vCenterScreen, vMovePos, fTime);
         }
         Vector3 vCenterPos;
         Vector3 vCenterOffsetPos;
