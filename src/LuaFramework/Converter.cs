@@ -66,7 +66,9 @@ namespace LuaFramework {
         /// </summary>
         public static float GetBigEndian(float value) {
             if (BitConverter.IsLittleEndian) {
-                return swapByteOrder((int)value);
+                byte[] buffer = BitConverter.GetBytes(value);
+                Array.Reverse(buffer, 0, buffer.Length);
+                return BitConverter.ToSingle(buffer, 0);
             }
             return value;
         }
