@@ -125,7 +125,7 @@ namespace LuaFramework
             {
                 nver = Convert.ToInt32(hash["fileversion"]);
             }
-            FormatNumToJson("fileversion", nver.ToString(), ref strBuild);
+            FormatNumToJson("fileversion", nver.ToString(), ref strBuild, !hash.ContainsKey("abversion"));
 
             // Example: gameversion "1.2", no fileversion, abversion {a:3} gives
             // {"gameversion":"1.2","fileversion":1,"abversion":{"a":3}}.
@@ -464,7 +464,7 @@ namespace LuaFramework
 
         public void SetDBCtr(DBCtrlType nType, string strKey, byte[] byteArray, Action<DBCtrData> act , Action<AssetBundle> act2 , bool bDeCompress = true)
         {
-            string strKey_Lower = strKey.ToLower();
+            string strKey_Lower = (strKey ?? string.Empty).ToLower();
             // Single quotes are doubled because the key is pasted into SQL text; "Ab'X" becomes
             // key "ab'x" and literal 'ab''x'.
             string strKey_Sql = strKey_Lower.Replace("'", "''");
@@ -523,12 +523,17 @@ namespace LuaFramework
                 case DBCtrlType.Type_Open:
                     {
                         // Open discards every pending command, sets the loop flag and starts the
-                        // coroutine, then is enqueued itself, so it is first in line.
+                        // coroutine unless it is already running, then is enqueued itself, so it
+                        // is first in line.
                         DataList.Clear();
 
                         CtrData.strKey = strKey;
                         bDBOpen = true;
-                        StartCoroutine("ProcessDBOrder");
+                        if (!bOrderRunning)
+                        {
+                            bOrderRunning = true;
+                            StartCoroutine("ProcessDBOrder");
+                        }
                     }
                     break;
                 // Close needs no SQL; ProcessDBOrder handles it separately.
@@ -561,6 +566,7 @@ namespace LuaFramework
         List<string> RunningList = new List<string>();
 
         bool bDBOpen = true;
+        bool bOrderRunning = false;
         int n = 0;
         /// <summary>
         /// Every step is awaited through yield return StartCoroutine, so one command finishes
@@ -642,6 +648,7 @@ namespace LuaFramework
                                         ResultDataList.Enqueue(CtrData);
                                     }
                                     DataList.Clear();
+                                    bOrderRunning = false;
                                     yield break;
                                 }
                             default: break;
@@ -764,12 +771,17 @@ namespace LuaFramework
 
                             ResultDataList.Enqueue(CtrData);
                         }
+                        else if (CtrData.nCtrType != DBCtrlType.Type_Close)
+                        {
+                            RunningList.Remove(CtrData.strKey);
+                        }
                     } 
                 }
                 // Yields a frame on each outer pass so an empty queue does not stall the main
                 // thread.
                 yield return 1;
             }
+            bOrderRunning = false;
             yield return 0;
         }
 
@@ -933,6 +945,11 @@ namespace LuaFramework
         void OnGUI()
         {
 
+        }
+
+        void OnDisable()
+        {
+            bOrderRunning = false;
         }
 
         /// <summary>

@@ -176,7 +176,7 @@ namespace Game.Tests
 			Db.SetDBCtr(DBCtrlType.Type_Get, "uy_local_version", null, d => got.Add(Encoding.UTF8.GetString(d.ByteData)));
 			Wait(got, 2);
 			Assert.Equal("{\"gameversion\":\"1.2\",\"fileversion\":3,\"abversion\":{\"ui\":4}}", got[0]);
-			Assert.StartsWith("{\"gameversion\":\"1.3\",\"fileversion\":1", (string)got[1]);
+			Assert.Equal("{\"gameversion\":\"1.3\",\"fileversion\":1}", got[1]);
 		}
 
 		public class Hero { public int ID; public string Name; public int Level; }
