@@ -255,6 +255,7 @@ namespace LuaFramework
                             {
                                 call(true);
                             }
+                            www.Dispose();
                             yield break;
                         }
                     }
@@ -335,7 +336,10 @@ namespace LuaFramework
                     {
                         Sprite tempSp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height)
                                                     , new Vector2(0.0f, 0.0f));
-                        pic.sprite = tempSp;
+                        if (pic != null)
+                        {
+                            pic.sprite = tempSp;
+                        }
 
                         if (call != null)
                         {
@@ -345,6 +349,12 @@ namespace LuaFramework
                         Util.Log("Load webpic " + strname + "by db", true, false, "<color=#ff0000>");
                         return;
                     }
+                    WebPicData data2 = new WebPicData();
+                    data2.strPic = strname;
+                    data2.Pic = pic;
+                    data2.strfolder = strfloder;
+                    data2.call = call;
+                    WebDownLoadList.Enqueue(data2);
                 }
                 else
                 {
