@@ -275,9 +275,15 @@ public class LogManager : Base
 
     string SetKeyAndValue(string strKey, string strValue)
     {
-        // Returns "key":"value" with both parts inserted exactly as given. Callers join these
+        // Returns "key":"value" with quotes and backslashes in the value escaped. Callers join these
         // pieces with commas and braces to form the record.
-        return "\"" + strKey + "\"" + ":" + "\"" + strValue + "\"";
+        return "\"" + strKey + "\"" + ":" + "\"" + EscapeJson(strValue) + "\"";
+    }
+
+    private static string EscapeJson(string s)
+    {
+        if (s == null) return string.Empty;
+        return s.Replace("\\", "\\\\").Replace("\"", "\\\"");
     }
 
     private void OnDestroy()
