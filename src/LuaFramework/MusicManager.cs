@@ -191,15 +191,28 @@ namespace LuaFramework
             }
             if (bLerp)
             {
-                iTween.ValueTo(gameObject, iTween.Hash("from", CurBackMusic.volume, "to", fValue, "time", fTime, "onupdate", "UpdateBackMucicVolue", "onupdatetarget", gameObject));
+                Hashtable args = iTween.Hash("from", CurBackMusic.volume, "to", fValue, "time", fTime, "onupdate", "UpdateBackMucicVolue", "onupdatetarget", gameObject);
 
                 if (call != null)
-                    call();
+                {
+                    args.Add("oncomplete", "OnBackMusicLerpComplete");
+                    args.Add("oncompletetarget", gameObject);
+                    args.Add("oncompleteparams", call);
+                }
+
+                iTween.ValueTo(gameObject, args);
             }
             else
             {
                 CurBackMusic.volume = fValue;
             }
+        }
+
+        private void OnBackMusicLerpComplete(object call)
+        {
+            System.Action act = call as System.Action;
+            if (act != null)
+                act();
         }
 
         void UpdateBackMucicVolue(float fvalue)
@@ -305,12 +318,12 @@ namespace LuaFramework
         void Add(string key,GameObject value)
         {
             // 判定是否已存在
-            if (sounds[key] != null || value == null)
+            if ((sounds[key] as GameObject) != null || value == null)
             {
                 return;
             }
 
-            sounds.Add(key, value);
+            sounds[key] = value;
 
         }
 

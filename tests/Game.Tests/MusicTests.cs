@@ -52,6 +52,8 @@ namespace Game.Tests
 			music.PlayBacksound("bgm_world");
 			Assert.True(RunUntil(() => Source("bgm_world") != null));
 			AudioSource world = Source("bgm_world");
+			Assert.True(city.isPlaying);
+			EngineLoop.RunFor(0.6f);
 			Assert.False(city.isPlaying);
 			Assert.False(city.gameObject.activeSelf);
 			Assert.True(world.isPlaying);
