@@ -41,6 +41,7 @@ namespace LuaFramework
         private bool bCheckNoConnect = false;
         private float fStartConnectTime = 0;
         private float fPing = 0;
+        private float fHeartSendTime = 0;
         private int n = 0;
         private bool bSelServer = false;
 
@@ -117,8 +118,8 @@ namespace LuaFramework
         private void SendHeartMsg()
         {
             Util.Log("Heart Msg! " + n, true, false, "<color=#ff0000>");
+            fHeartSendTime = Time.realtimeSinceStartup;
             Util.CallGlobalMethod("SendHeart");
-            fPing = (Time.realtimeSinceStartup - fHeartTime) / 2;
 
             if (!bReconnect && Time.realtimeSinceStartup - fHeartTime > fHeartRepeatTime)
             {
@@ -145,6 +146,7 @@ namespace LuaFramework
 
         public void ReciveHeartMsg()
         {
+            fPing = Time.realtimeSinceStartup - fHeartSendTime;
             fHeartTime = Time.realtimeSinceStartup;
             bCheckNoConnect = false;
             Util.Log("Recive Heart Msg! " + n, true, false, "<color=#ff0000>");
@@ -301,7 +303,10 @@ namespace LuaFramework
 
             var connect = ClientSock.BeginConnect(SeverIP, new AsyncCallback(connectCallback), ClientSock);
             Util.Log("connectIP:" + SeverIP.ToString());
-            gamemager.IpText.text = SeverIP.ToString();
+            if (gamemager.IpText != null)
+            {
+                gamemager.IpText.text = SeverIP.ToString();
+            }
 
             if (SeverIP.ToString().IndexOf("192") != -1 && gamemager.IpText != null)
             {
@@ -347,13 +352,20 @@ namespace LuaFramework
             { 
                 Util.Log("The " + nReconnectTime + "  time");
                 nReconnectTime++;
-                ClientSock = new Socket(AddressFamily.InterNetwork,
+                if (ClientSock != null)
+                {
+                    ClientSock.Close();
+                }
+                ClientSock = new Socket(IPType,
                                         SocketType.Stream, ProtocolType.Tcp);
 
                 var connect = ClientSock.BeginConnect(SeverIP, new AsyncCallback(connectCallback), ClientSock);
                 Util.Log("connectIP:" + SeverIP.ToString());
   
-                gamemager.IpText.text = SeverIP.ToString();
+                if (gamemager.IpText != null)
+                {
+                    gamemager.IpText.text = SeverIP.ToString();
+                }
                 fStartConnectTime = Time.time;
 
                 yield return new WaitForSeconds(10);
@@ -439,6 +451,10 @@ namespace LuaFramework
                 else
                 {
                     Util.Log("ReciveData is null");
+                    if (Size == 0)
+                    {
+                        Closed();
+                    }
                 }
             }
 
@@ -470,10 +486,15 @@ namespace LuaFramework
                     send_start_tm = Time.time;
                     SocketError Err;
                     var re = ClientSock.BeginSend(tmpMsg, 0, tmpMsg.Length, SocketFlags.None, out Err, new AsyncCallback(sendCallback), ClientSock); 
+                    if (re == null)
+                    {
+                        bSendComplated = true;
+                    }
                 }
             }
             catch (SocketException)
             {
+                bSendComplated = true;
                 Util.Log("send message error");
             }
         }
@@ -497,7 +518,14 @@ namespace LuaFramework
         //发送通知
         void sendCallback(IAsyncResult asyncSend)
         {
-            int bytesSend = ClientSock.EndSend(asyncSend);
+            try
+            {
+                int bytesSend = ((Socket)asyncSend.AsyncState).EndSend(asyncSend);
+            }
+            catch (Exception e)
+            {
+                Util.Log("send message error:" + e.Message);
+            }
             bSendComplated = true;
             if (!AppConst.bPostInfoToServer)
             {
@@ -620,6 +648,7 @@ namespace LuaFramework
             OnDestroy();
             ClientSock = null;
             SocketList = new ArrayList(); ;
+            MsgList.Clear();
             SendQueue = new Queue<byte[]>();
             bSendComplated = true;
             
@@ -636,8 +665,8 @@ namespace LuaFramework
             nMaxReconnectTime = 3;
 
             fHeartTime = 0;
-            fHeartRepeatTime = 10;
-            fCheckReconnectTime = 2;
+            fHeartRepeatTime = 40;
+            fCheckReconnectTime = 20;
             bCheckNoConnect = false;
             fStartConnectTime = 0;
             nLoopCount = 0;

@@ -67,6 +67,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AConnectionTheServerClosesIsClosedOnce()
+		{
+			Connect("127.0.0.1");
+			Assert.True(RunUntil(() => servers.GameConnections == 1));
+			servers.DropGameConnections();
+			Assert.True(RunUntil(() => Log.Contains("ReciveData is null")));
+			EngineLoop.Run(5);
+			Assert.Single(Lines, l => l.Contains("ReciveData is null"));
+		}
+
+		[Fact]
 		public void AServerThatDoesNotAnswerShowsLocalMsgBoxAndReconnectGivesUp()
 		{
 			Connect("127.0.0.1");
