@@ -149,7 +149,7 @@ namespace LuaFramework
             try
             {
                 AndroidJavaClass currentActivityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                AndroidJavaObject currentActivity = currentActivityClass.Get<AndroidJavaObject>("currentActivity");
+                AndroidJavaObject currentActivity = currentActivityClass.GetStatic<AndroidJavaObject>("currentActivity");
                 string str = currentActivity.Call<string>("getGoogleAid");
                 Util.Log("googleaid is "+str+ "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\ngoogleaid is " + str + "\n", true, false, "<color=#ffffff>");
                 CancelInvoke("GetGoogleAId");
