@@ -137,7 +137,7 @@ namespace LuaFramework
                     _preDistance = t_distance;
                     StopMovement(); //缩放时停止拖动
                 }
-                else if (t_touch0.phase == TouchPhase.Moved && t_touch1.phase == TouchPhase.Moved)
+                else if (t_touch0.phase == TouchPhase.Moved || t_touch1.phase == TouchPhase.Moved)
                 {
                     float t_scale = t_distance * content.localScale.x / _preDistance;
                     HandleScale(t_scale, (t_pos0 + t_pos1) / 2f);
@@ -211,7 +211,7 @@ namespace LuaFramework
             if (t_scale > _autoScaleUpper)
             {
                 _autoScaleInitSpd = 2 * (_autoScaleUpper - t_scale) / _autoScaleTime;
-                _autoScaleAccSpd = 2 * (_autoScaleUpper - t_scale) / (_autoScaleTime * _autoScaleTime);
+                _autoScaleAccSpd = -2 * (_autoScaleUpper - t_scale) / (_autoScaleTime * _autoScaleTime);
                 _autoScaleInitValue = t_scale;
                 _autoScaleAccumulatedTime = 0;
             }
@@ -219,7 +219,7 @@ namespace LuaFramework
             {
                 _bHasScaledToMin = true;
                 _autoScaleInitSpd = 2 * (_autoScaleLower - t_scale) / _autoScaleTime;
-                _autoScaleAccSpd = 2 * (_autoScaleLower - t_scale) / (_autoScaleTime * _autoScaleTime);
+                _autoScaleAccSpd = -2 * (_autoScaleLower - t_scale) / (_autoScaleTime * _autoScaleTime);
                 _autoScaleInitValue = t_scale;
                 _autoScaleAccumulatedTime = 0;
             }
