@@ -39,6 +39,7 @@ namespace LuaFramework
         int nStoneUseIndex = 0;
         float nStartBattleTime = 0;
         GameObject FireObj = null;
+        bool bFireShown = false;
 
         void SetAtkPos(int nDir)
         {
@@ -550,6 +551,7 @@ namespace LuaFramework
             StartCoroutine(BeginAnima());
             bBattle = true;
             nStartBattleTime = Time.unscaledTime;
+            bFireShown = false;
             StartCoroutine(WarAnima());
         }
 
@@ -572,8 +574,9 @@ namespace LuaFramework
                     break;
                 }
 
-                if (FireObj == null && (Time.unscaledTime - nStartBattleTime) > 6)
+                if (!bFireShown && FireObj == null && (Time.unscaledTime - nStartBattleTime) > 6)
                 {
+                    bFireShown = true;
                     GameObject obj = Resources.Load("fire") as GameObject;
                     FireObj = GameObject.Instantiate(obj);
                     FireObj.transform.SetParent(data.CurData.MarchObj.transform.parent);
