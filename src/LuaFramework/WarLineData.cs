@@ -86,6 +86,10 @@ namespace LuaFramework
                 wmd.MarchObj.transform.SetParent(ParentTrans);
                 wmd.MarchObj.transform.SetSiblingIndex(iChildIndex - 1);
                 wmd.MarchObj.transform.localScale = Vector3.one;
+                wmd.nMarchID = nMarchId;
+                Vector3 vStartPos = vSrcPos;
+                vStartPos.z = -32;
+                wmd.MarchObj.transform.localPosition = vStartPos;
 
                 LineScr.AddMarchData(wmd);
                 
