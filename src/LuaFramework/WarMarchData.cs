@@ -33,13 +33,13 @@ public class WarMarchData
 
 	public void SetBackPos()
 	{			
-		nSrcX = nSrcX + nSrcY;
-		nSrcY = nSrcX - nSrcY;
-		nSrcX -= nSrcY ;
+		nSrcX = nSrcX + nDestX;
+		nDestX = nSrcX - nDestX;
+		nSrcX -= nDestX ;
 
-		nDestX = nDestX + nDestY;
-		nDestY = nDestX - nDestY;
-		nDestX -= nDestY;
+		nSrcY = nSrcY + nDestY;
+		nDestY = nSrcY - nDestY;
+		nSrcY -= nDestY;
 		Vector3 vpos  = vDestPos;
 		vDestPos = vSrcPos;
 		vSrcPos = vpos;

@@ -172,6 +172,7 @@ namespace Game.Tests
 			{
 				WarMarchData data = line.GetMarchDataByBindid(bind);
 				data.SetBackPos();
+				Assert.Equal(new[] { 12, 4, 2, 4 }, new[] { data.nSrcX, data.nSrcY, data.nDestX, data.nDestY });
 				Manager<MarchManager>("MarchManager").AddMarch(data);
 			}
 			Assert.Equal(2, game.LineRoot.childCount);
