@@ -9,6 +9,7 @@ public class MarchObjCtr : MonoBehaviour {
     GameObject KnifeObj;
     GameObject SmokeObj;
     TimerManager timemager;
+    int knifeSeq;
 
     void Awake()
     {
@@ -60,9 +61,10 @@ public class MarchObjCtr : MonoBehaviour {
                     KnifeObj.transform.localScale = Vector3.one;
                 }
                 KnifeObj.SetActive(true);
+                int seq = ++knifeSeq;
                 timemager.Add(1f, p =>
                 {
-                    if (KnifeObj != null)
+                    if (KnifeObj != null && seq == knifeSeq)
                     {
                         KnifeObj.SetActive(false);
                     }
