@@ -870,7 +870,7 @@ public class MathScr : MonoBehaviour {
 			int nMinix = nX / 7;
 			int nOtherMinix = -1;
 			vRecordX.Add (nMinix*7 + 1);
-			if((nMinix%7) != 1)
+			if((nX%7) != 1)
 			{
 				nOtherMinix = nMinix + 1;
 				vRecordX.Add (nOtherMinix*7 + 1);
@@ -878,7 +878,7 @@ public class MathScr : MonoBehaviour {
 			int nMiniy = nY / 7;
 			int nOtherMiniy = -1;
 			vRecordY.Add (nMiniy*7 + 1);
-			if((nMiniy%7) != 1)
+			if((nY%7) != 1)
 			{
 				nOtherMiniy = nMiniy + 1;
 				vRecordY.Add (nOtherMiniy*7 + 1);
@@ -901,9 +901,9 @@ public class MathScr : MonoBehaviour {
 				int nKey = nTestY + nTestX;
 				if (nKey == 2 || nKey == 4 ||nKey == 6 ) 
 				{
-					nLandX = (int)(vRecord[i].x);
-					nLandY = (int)(vRecord[i].y);
-                    return CheckLandPos(nLandX, nLandY);
+					nLandX = (int)(vRecord[i].x) / 7;
+					nLandY = (int)(vRecord[i].y) / 7;
+                    return CheckLandPos((int)vRecord[i].x, (int)vRecord[i].y);
 				}
 			}
 		}
