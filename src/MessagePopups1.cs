@@ -11,6 +11,7 @@ public class MessagePopups1 : MonoBehaviour {
 
     public delegate void clickMessagePopups1End();
     private Text txtInfo;
+    private Vector3 sureBtnPos;
 	public Button sure_btn;
 	public Button Exit_btn;
     public static clickMessagePopups1End clickend;
@@ -31,6 +32,7 @@ public class MessagePopups1 : MonoBehaviour {
 		txtInfo = Util.Get<Text>(this.gameObject, "Text");	
 		sure_btn = Util.Get<Button>(this.gameObject, "BtnList/btn");
 		Exit_btn = Util.Get<Button>(this.gameObject,"BtnList/Exitbtn");
+		sureBtnPos = sure_btn.transform.localPosition;
 		sure_btn.onClick.RemoveAllListeners();
 		Exit_btn.onClick.RemoveAllListeners();
 		sure_btn.onClick.AddListener(ClickAction);
@@ -41,8 +43,15 @@ public class MessagePopups1 : MonoBehaviour {
     {
         InitUI();
         txtInfo.text = info;
+        if (!string.IsNullOrEmpty(strbtnText)) {
+            sure_btn.GetComponentInChildren<Text>().text = strbtnText;
+        }
+        if (!string.IsNullOrEmpty(strExitBtn)) {
+            Exit_btn.GetComponentInChildren<Text>().text = strExitBtn;
+        }
         if (isExitBtnShowFalg==false) {
             Exit_btn.gameObject.SetActive (false);
+            sure_btn.transform.localPosition = sureBtnPos;
         } else {
             Exit_btn.gameObject.SetActive (true);
         }
@@ -61,20 +70,22 @@ public class MessagePopups1 : MonoBehaviour {
 
     void ClickAction()
     {
-		if (clickend != null) {
-			clickend ();
-		}
-		// The callback is cleared after it runs, so each assignment fires at most once.
+		clickMessagePopups1End callback = clickend;
+		// The callback is cleared before it runs, so each assignment fires at most once.
 		clickend = null;
         this.gameObject.SetActive(false);
+		if (callback != null) {
+			callback ();
+		}
     }
 
     void ExitClickAction()
     {
-		if (clickExit != null) {
-			clickExit ();
-		}
+		clickMessagePopups1End callback = clickExit;
 		clickExit = null;
         this.gameObject.SetActive(false);
+		if (callback != null) {
+			callback ();
+		}
     }
 }

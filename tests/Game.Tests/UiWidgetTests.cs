@@ -203,6 +203,15 @@ namespace Game.Tests
 			EventSystem.Click(popup.sure_btn.gameObject);
 			Assert.Single(clicks, "sure");
 			Assert.Equal(new Vector3(-145f, -65f, 0), popup.sure_btn.transform.localPosition);
+			// a confirm that opens a one-button follow-up and sets its confirm
+			popup.SetText("Again?");
+			popup.SetTwoBtn();
+			MessagePopups1.clickend = () => { popup.SetText("Next?"); MessagePopups1.clickend = () => clicks.Add("follow-up"); };
+			EventSystem.Click(popup.sure_btn.gameObject);
+			Assert.True(pop.activeSelf);
+			Assert.Equal(Vector3.zero, popup.sure_btn.transform.localPosition);
+			EventSystem.Click(popup.sure_btn.gameObject);
+			Assert.Equal("follow-up", clicks.Last());
 
 			watchtowerInfo tower = Node(root, "tower").AddComponent<watchtowerInfo>();
 			tower.mOwnerName = Node(root, "tower/o", typeof(Text)).GetComponent<Text>();
