@@ -937,7 +937,7 @@ Color hidecolor;
             }
         }
 
-        if (GameCtr.GetGameState() == GAMESTATE.GAMING)
+        if (GameCtr != null && GameCtr.GetGameState() == GAMESTATE.GAMING)
         {
             PauseCheck();
         }
