@@ -23,6 +23,8 @@ public class Path_itween : MonoBehaviour {
         // Resting local height; every hop is measured from this value and returns to it, so
         // repeated hops don't drift.
         starmove = gameObject.transform.localPosition.y;
+		if(text != null)
+			starcmovelen = text.transform.localPosition.y;
     }
 	void complete()
 	{
@@ -33,7 +35,11 @@ public class Path_itween : MonoBehaviour {
         oo.Add("easetype", iTween.EaseType.easeOutBounce);
         iTween.MoveTo(this.gameObject, oo);
 		if(text != null)
-			iTween.MoveTo(text, oo);
+		{
+			Hashtable to = (Hashtable)oo.Clone();
+			to["y"] = starcmovelen;
+			iTween.MoveTo(text, to);
+		}
 	}
 
     void AnimationItween()
@@ -52,7 +58,11 @@ public class Path_itween : MonoBehaviour {
 		if (gameObject != null) {
 			iTween.MoveTo (this.gameObject, oo);
 			if(text != null)
-				iTween.MoveTo(text, oo);
+			{
+				Hashtable to = (Hashtable)oo.Clone();
+				to["y"] = starcmovelen+moveLen;
+				iTween.MoveTo(text, to);
+			}
 		}
     }
 
