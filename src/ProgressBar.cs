@@ -278,7 +278,10 @@ public class ProgressBar : MonoBehaviour
 
 		mDescText = this.transform.FindChild("Text_title").GetComponent<Text>();
 		mDescText.text = desc;
-        mButtonText.text = string.Empty;
+        if (mButtonText != null)
+        {
+            mButtonText.text = string.Empty;
+        }
 
         for (int i = 0; i < attachs.Count; ++i)
         {
