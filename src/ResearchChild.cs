@@ -144,6 +144,13 @@ public class ResearchChild:MonoBehaviour
             }
             else
             {
+                foreach (KeyValuePair<string, List<Image>> tempItem in LineList)
+                {
+                    for (int i = 0; i < tempItem.Value.Count; i++)
+                    {
+                        (tempItem.Value[i]).color = linecolor[0];
+                    }
+                }
                 tempObj = Util.CallMethod("panel_research", "getpostconditionsID", nID);
                 if (tempObj == null)
                 {
