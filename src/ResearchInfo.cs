@@ -18,7 +18,8 @@ public class ResearchInfo : MonoBehaviour
         ListObj = new GameObject[15];
         for (int i=0; i < 15; i++)
         {
-            ListObj[i] = Util.Get<Transform>(trans, ((ResearchType)i).ToString()).gameObject;
+            Transform typeTrans = Util.Get<Transform>(trans, ((ResearchType)i).ToString());
+            ListObj[i] = typeTrans != null ? typeTrans.gameObject : null;
             if (ListObj[i]==null)
             {
                 continue;
@@ -49,7 +50,10 @@ public class ResearchInfo : MonoBehaviour
         Init();
         for (int i = 0; i < ListObj.Length; i++)
         {
-            ListObj[i].SetActive(i == (int)nType);
+            if (ListObj[i] != null)
+            {
+                ListObj[i].SetActive(i == (int)nType);
+            }
         }
     }
 }
