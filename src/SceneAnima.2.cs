@@ -631,7 +631,10 @@ public class MoveAnima : SceneAnima
             yield return new WaitForSeconds(1f);
         }
         if (bEndAnima)
+        {
+            bPlayDie = false;
             yield break;
+        }
         for(int j=0;j<AnimaArray.Length;j++)
         {
             AnimaArray[j].Play(MathScr.DieAnimaArray[nDir],0);
