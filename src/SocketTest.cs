@@ -47,11 +47,12 @@ public class SocketTest : Base
         }
         catch(SocketException)
         {
+            socketSend.Close();
             return "connect_error";
         }
 
         string info = "{\"cmd\":\"file\",\"name\":\"" + name+ "\"}";
-        byte byteinfo = Convert.ToByte(info.Length);
+        byte byteinfo = Convert.ToByte(Encoding.UTF8.GetByteCount(info));
         byte bytelen = Convert.ToByte(byteinfo + 4);
         byte totallen = Convert.ToByte(byteinfo + 6);
         byte[] sendByte = new byte[totallen];
@@ -78,21 +79,33 @@ public class SocketTest : Base
         }
         catch(SocketException)
         {
+            socketSend.Close();
             return "read_error";
         }
 
         
         if (bytesRec != 6)
+        {
+            socketSend.Close();
             return "len_error";
+        }
 
         int len = temp[4] * 256 + temp[5];
         byte[] returnByte = new byte[len];
         try
         {
-            bytesRec = socketSend.Receive(returnByte, len, SocketFlags.None);
+            bytesRec = 0;
+            while (bytesRec < len)
+            {
+                int n = socketSend.Receive(returnByte, bytesRec, len - bytesRec, SocketFlags.None);
+                if (n == 0)
+                    break;
+                bytesRec += n;
+            }
         }
         catch(SocketException)
         {
+            socketSend.Close();
             return "read_error";
         }
         socketSend.Close();
