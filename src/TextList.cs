@@ -134,6 +134,9 @@ public class TextList : MonoBehaviour {
                 ChildSizeList.RemoveAt(i);
                 if (i == nCount - 1)
                 {
+                    vMeSize = MeRect.sizeDelta;
+                    vMeSize.y -= childdata.fHeigth + fSpace;
+                    MeRect.sizeDelta = vMeSize;
                     childdata.TextTrans = null;
                     BackUpList.Add(childdata);
                     return;
