@@ -97,6 +97,11 @@ public class TypeWriteText : MonoBehaviour
     {
         if (gameObject.activeInHierarchy)
         {
+            StopCoroutine("ShowText");
+            if (strBuilder != null)
+            {
+                strBuilder.Length = 0;
+            }
             StartCoroutine("ShowText");
         }
     }
