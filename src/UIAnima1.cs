@@ -65,7 +65,12 @@ public class UIAnima1 : UIAnimCommpont {
         trans.localScale = Vector3.one;
         iTween.ValueTo(Uiobj, iTween.Hash("onupdate", "ValueChange", "from", 1f, "to", 0f, "time", fTotalTimeByClose, "onupdatetarget", base.gameObject, "oncomplete", "HideComlete"));
         iTween.ScaleTo(Uiobj, iTween.Hash("scale", vBigByClose, "time", fScaleTimeByClose, "islocal", true));
+        bClose = true;
         timeager.Add(fScaleTimeByClose, delegate(object p){
+            if (!bClose)
+            {
+                return;
+            }
             iTween.ScaleTo(Uiobj, iTween.Hash("scale", vCloseScale, "islocal", true, "time", fTotalTimeByClose - fScaleTimeByClose));
         }, null);
     }
@@ -93,6 +98,7 @@ public class UIAnima1 : UIAnimCommpont {
             fTotalTime = fScaleTime + 0.1f;
         }
         iTween.Stop(Uiobj);
+        bClose = false;
         Uiobj.SetActive(true);
         trans.localScale = vOrignalScale;
         UiGroup.alpha = 0f;        
