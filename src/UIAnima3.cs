@@ -39,11 +39,17 @@ public class UIAnima3 : UIAnimCommpont {
     {
         Init();
         Uiobj.SetActive(true);
+        if (bHideAnima)
+        {
+            iTween.Stop(Uiobj);
+            bHideAnima = false;
+            bPlayAnima = false;
+        }
         if (bPlayAnima)
         {
             return;
         }    
-        bPlayAnima = false;        
+        bPlayAnima = true;        
         for (int i = 0; i < ChildAnima.Count; i++)
         {
             ChildAnima[i].StartAnima(fChildMove);
