@@ -40,7 +40,7 @@ public class UIBindChild_ImgTmProg : UIBindChildBase
             long leftTm = (mEndTm - curTm) / 1000;
             time.text = MathScr.FormatSconds(leftTm);
 
-            if (delT >= mTotalTm / 1000)
+            if (delT > mTotalTm / 1000)
             {//时间到了
                 bStart = false;
                 if (call_back != null)
@@ -77,7 +77,7 @@ public class UIBindChild_ImgTmProg : UIBindChildBase
         img.fillAmount = (float)(((double)delT) / (mTotalTm / 1000));
         long leftTm = (mEndTm - curTm) / 1000;
         time.text = MathScr.FormatSconds(leftTm);
-        if (delT < mTotalTm / 1000)
+        if (delT <= mTotalTm / 1000)
         {
             bStart = true;
         }
