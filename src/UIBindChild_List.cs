@@ -35,7 +35,7 @@ public class UIBindChild_List : UIBindChildBase {
 		mData = (Hashtable)data;
         create_counter = 0;
         un_create_cnt = 0;
-        int add = 0;
+        int add = mData.ContainsKey("resetlist") ? 1 : 0;
         bool add_exist = false;
 		if( mData.ContainsKey( "mode" )) {
 			if( mData["mode"].ToString().Equals("update_list") ) {
@@ -50,7 +50,7 @@ public class UIBindChild_List : UIBindChildBase {
             else if( mData["mode"].ToString().Equals("update_data_clear") ) {
                 Clear();
             }
-            add = 1;
+            add += 1;
 		}
 		else {
 			Clear();
@@ -87,7 +87,7 @@ public class UIBindChild_List : UIBindChildBase {
                         {
                             next.name = (string)item["uiname"];
                         }
-                        if (item.ContainsKey("childname"))
+                        if (item != null && item.ContainsKey("childname"))
                         {
                             param = new object[4];
                             param[0] = transform;
@@ -279,11 +279,12 @@ public class UIBindChild_List : UIBindChildBase {
 		for( int i=transform.childCount-1; i>=0; i-- ) {
 			Transform child = transform.GetChild(i);
 			child.gameObject.SetActive (false);
-            if (prefab_list.Length > 0)
+            if (prefab_list.Length > 0 && IsRecovered(child))
             {
                 child.parent = null;
             }
         }
+        active_group.Clear();
         IDictionaryEnumerator etr = (IDictionaryEnumerator)recover.GetEnumerator();
         while (etr.MoveNext())
         {
@@ -293,6 +294,16 @@ public class UIBindChild_List : UIBindChildBase {
             }
         }
     }
+
+	private bool IsRecovered( Transform t )
+	{
+		foreach (List<TransNode> list in recover.Values) {
+			for (int i = 0; i < list.Count; i++) {
+				if (list[i].trans == t) return true;
+			}
+		}
+		return false;
+	}
 
 	private void Bind( System.Object[] o )
 	{
@@ -344,7 +355,8 @@ public class UIBindChild_List : UIBindChildBase {
                             {
                                 if (active_group.ContainsKey(group_name))
                                 {
-                                    active_group[group_name].Add(child_trans);
+                                    if (!active_group[group_name].Contains(child_trans))
+                                        active_group[group_name].Add(child_trans);
                                 }
                                 else
                                 {
@@ -381,7 +393,8 @@ public class UIBindChild_List : UIBindChildBase {
                         {
                             if (active_group.ContainsKey(group_name))
                             {
-                                active_group[group_name].Add(child_trans);
+                                if (!active_group[group_name].Contains(child_trans))
+                                    active_group[group_name].Add(child_trans);
                             }
                             else
                             {
