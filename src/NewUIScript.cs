@@ -177,7 +177,7 @@ public class UIBindListChild_Button:UIBindChildBase
         if (o.Length > 2)
         {
             int index = 0;
-            if(!int.TryParse((string)o[2],out index))
+            if(!int.TryParse((string)o[2],out index) && o.Length > 3)
             {
                 int.TryParse((string)o[3], out index);
             }
@@ -359,7 +359,7 @@ public class UIBindListChild_Image2:UIBindChild_Image2
         if (o.Length > 2)
         {
             int index = 0;
-            if (!int.TryParse((string)o[2], out index))
+            if (!int.TryParse((string)o[2], out index) && o.Length > 3)
             {
                 int.TryParse((string)o[3], out index);
             }
@@ -396,7 +396,7 @@ public class UIBindListChild_Image3:UIBindChild_Image3
         if (o.Length > 2)
         {
             int index = 0;
-            if (!int.TryParse((string)o[2], out index))
+            if (!int.TryParse((string)o[2], out index) && o.Length > 3)
             {
                 int.TryParse((string)o[3], out index);
             }
@@ -433,7 +433,7 @@ public class UIBindListChild_Image4:UIBindChild_Image4
         if (o.Length > 2)
         {
             int index = 0;
-            if (!int.TryParse((string)o[2], out index))
+            if (!int.TryParse((string)o[2], out index) && o.Length > 3)
             {
                 int.TryParse((string)o[3], out index);
             }
@@ -747,7 +747,7 @@ public class UIBindListChild_StatusCtrl:UIBindChild_StatusCtrl
         if(o.Length>2)
         {
             int index = 0;
-            if (!int.TryParse((string)o[2], out index))
+            if (!int.TryParse((string)o[2], out index) && o.Length > 3)
             {
                 int.TryParse((string)o[3], out index);
             }

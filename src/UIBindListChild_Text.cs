@@ -35,7 +35,7 @@ public class UIBindListChild_Text : UIBindChild_Text
         if (o.Length > 2)//新添加 有值直接Index 值
         {
             int nIndex = 0;
-            if (!int.TryParse((string)o[2], out nIndex))
+            if (!int.TryParse((string)o[2], out nIndex) && o.Length > 3)
             {
                 int.TryParse((string)o[3], out nIndex);
             }
