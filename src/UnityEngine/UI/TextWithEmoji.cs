@@ -473,7 +473,7 @@ namespace UnityEngine.UI
 
 			int charIndex = 0;
 			int current = 0;
-			var codePoints = _text.AsCodePoints ().ToArray ();
+			var codePoints = _text.AsCodePoints ().SelectMany (c => (IsEmojiChar (c) || c <= 0xFFFF) ? new int[] { c } : new int[] { c, c }).ToArray ();
 
 			float xOffset =0f;
 			for (int i = 0; i < verts.Count; i++)
@@ -491,10 +491,10 @@ namespace UnityEngine.UI
 
 					xOffset += charInfo.charWidth;
 
-					var v1 = verts [i].position;
+					var v1 = verts [i].position * (1 / pixelsPerUnit);
 					// i and i+2 are opposite corners, and Max/Min give the width and height
 					// whatever their order.
-					var v2 = verts [i + 2].position;
+					var v2 = verts [i + 2].position * (1 / pixelsPerUnit);
 
 					// The quad stays in the layout but becomes fully transparent, and an Emoji
 					// object is placed over it.
@@ -530,8 +530,8 @@ namespace UnityEngine.UI
 						var rt = emoji.GetComponent<RectTransform> ();
 
 						// The centre is taken from v1 as the top-left corner: v1 (10, 20) and v2
-						// (30, 0) give rx 20, ry 20 and a centre of (20, 10), in the generator's
-						// raw pixel coordinates.
+						// (30, 0) give rx 20, ry 20 and a centre of (20, 10), in the same units
+						// as the mesh vertices.
 						rt.localPosition = new Vector2(v1.x + rx/2, v1.y - ry/2);
 
 
