@@ -108,6 +108,10 @@ namespace UnityEngine.UI
             {
                 musicmager.Playsound(strUpSound, Vector3.zero);
             }
+            if (bEnterBtn)
+            {
+                return;
+            }
 
             string strData = string.Empty;
             string strpath = MathScr.GetPath(this.transform, out strData);
