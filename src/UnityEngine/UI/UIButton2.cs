@@ -115,13 +115,16 @@ namespace UnityEngine.UI
                 musicmager.Playsound(strUpSound, Vector3.zero);
             }
 
-            string strData = string.Empty;
-            string strpath = MathScr.GetPath(this.transform, out strData);
-            if (logmager != null)
+            if (!bEnterBtn)
             {
-                logmager.AddDataToList(strData, strpath, string.Empty);
+                string strData = string.Empty;
+                string strpath = MathScr.GetPath(this.transform, out strData);
+                if (logmager != null)
+                {
+                    logmager.AddDataToList(strData, strpath, string.Empty);
+                }
+                Util.CallMethod("noviceguide", "showfingerobj", false);
             }
-            Util.CallMethod("noviceguide", "showfingerobj", false);
         }
 
         public override void OnSubmit(BaseEventData eventData)
