@@ -104,7 +104,10 @@ namespace UnityEngine.UI
                 SetContentAnchoredPosition(vpos);
                 manager.setIsSetPos(false);
             }
-            manager.setScroll_posY(this.content.anchoredPosition.y);
+            if (this.content != null)
+            {
+                manager.setScroll_posY(this.content.anchoredPosition.y);
+            }
 
             if (content == null || ChildList == null)
             {
