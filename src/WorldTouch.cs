@@ -108,6 +108,7 @@ public class WorldTouch : Base {
 				}
 				CurInput = InputType.Input_Down;
 				vMouseDown = Input.mousePosition;
+				vLastDrag = Input.mousePosition;
 				switch(nResult)
 				{
 				case ClickType.Click_LandMap:
@@ -157,6 +158,7 @@ public class WorldTouch : Base {
 					{
 					case ClickType.Click_MapGround:
 					case ClickType.Click_Town:
+					case ClickType.Click_Wonder:
 					case ClickType.Click_BuildUI:
 					case ClickType.Click_GovernMent:
 						mapManager.OnBtnUpByMap();
