@@ -14,8 +14,8 @@ public class tips : MonoBehaviour
 
 
 
-    Queue<TipsMessage> messageQue;
-    Queue<TipsMessage> recoveryQue;
+    Queue<TipsMessage> messageQue = new Queue<TipsMessage>();
+    Queue<TipsMessage> recoveryQue = new Queue<TipsMessage>();
 
     bool bLock = false;
     bool bPlay = false;
@@ -40,8 +40,8 @@ public class tips : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        messageQue = new Queue<TipsMessage>();
-        recoveryQue = new Queue<TipsMessage>();
+        if (messageQue == null) messageQue = new Queue<TipsMessage>();
+        if (recoveryQue == null) recoveryQue = new Queue<TipsMessage>();
     }
 
     // Update is called once per frame
