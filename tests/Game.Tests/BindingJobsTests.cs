@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J02 (every wrap, DataConver's and SocketWork's globals) and J04 (DBManager's queue and bundle cache, DBUtil), from the player's start.
+	// Every wrap, DataConver's and SocketWork's globals, then DBManager's queue and bundle cache and DBUtil, from the player's start.
 	public class BindingJobsTests : PlayerStart
 	{
 		const string Main = @"
@@ -87,7 +87,7 @@ namespace Game.Tests
 			Assert.Equal(System.Net.Sockets.AddressFamily.InterNetwork, IPAddress.Parse((string)Eval("return GetLocalIP()")).AddressFamily);
 		}
 
-		// ---- J04 ----
+		// ---- DBManager and DBUtil ----
 
 		DBManager Db { get { return Manager<DBManager>("DBManager"); } }
 

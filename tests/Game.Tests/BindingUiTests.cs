@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J11: Lua's panel_data reaches the bound children through NotifyPanelUpdate; clicks come back to the panel's Lua.
+	// Lua's panel_data reaches the bound children through NotifyPanelUpdate; clicks come back to the panel's Lua.
 	public class BindingUiTests : PlayerStart
 	{
 		readonly GameObject panel;

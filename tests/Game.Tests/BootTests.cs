@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J01: the player's start reaches the game's entry script.
+	// The player's start reaches the game's entry script.
 	public class BootTests : PlayerStart
 	{
 		const string Entry = "main.lua: the game's Lua started";

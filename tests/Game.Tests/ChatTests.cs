@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J13: Lua's chat tables through DataConver into ChatManager, the read API, the chat list and bubbles.
+	// Lua's chat tables through DataConver into ChatManager, the read API, the chat list and bubbles.
 	public class ChatTests : EngineTest
 	{
 		readonly LuaManager lua;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J15's start: the player's boot, the city's art in the DB, then Lua hands the building hash over and enters the city.</summary>
+	/// <summary>The city's start: the player's boot, the city's art in the DB, then Lua hands the building hash over and enters the city.</summary>
 	public abstract class CityStart : PlayerStart
 	{
 		protected const string Handlers = @"
@@ -83,7 +83,7 @@ namespace Game.Tests
 		}
 	}
 
-	// J15: CityManager entering, drawing, leaving the city and moving its camera; AllAnimaCtr and the scene animations.
+	// CityManager entering, drawing, leaving the city and moving its camera; AllAnimaCtr and the scene animations.
 	public class CityTests : CityStart
 	{
 		[Fact]

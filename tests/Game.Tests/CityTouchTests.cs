@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J15: FingerTouch turning presses into the city's taps and map drags; ScrollViewCityMap drag, pinch and spring-back.
+	// FingerTouch turning presses into the city's taps and map drags; ScrollViewCityMap drag, pinch and spring-back.
 	public class CityTouchTests : CityStart
 	{
 		const string TapHandlers = @"

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J04: DBManager's queue over a real SQLite file.
+	// DBManager's queue over a real SQLite file.
 	public class DBManagerTests : EngineTest
 	{
 		readonly DBManager db;

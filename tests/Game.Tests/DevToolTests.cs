@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J23: the developer tools on objects a test builds (MathScr is in MathScrTests).
+	// The developer tools on objects a test builds (MathScr is in MathScrTests).
 	public class DevToolTests : EngineTest
 	{
 		[Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J15: the city's ambient effects and scene animations running in the frame loop.
+	// The city's ambient effects and scene animations running in the frame loop.
 	public class EffectsTests : EngineTest
 	{
 		[Fact]

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J14: where EmojiResources.Load takes a glyph from, sbix strikes, and TextWithEmoji's Emoji children.
+	// Where EmojiResources.Load takes a glyph from, sbix strikes, and TextWithEmoji's Emoji children.
 	public class EmojiLayoutTests : EngineTest, IDisposable
 	{
 		readonly Texture2D smile = new Texture2D(72, 72), heart = new Texture2D(64, 64);

@@ -1,5 +1,5 @@
 /*
- * J14 emoji: shortcodes, and colour glyph images read from tiny sfnt fonts built here (sbix and
+ * Emoji: shortcodes, and colour glyph images read from tiny sfnt fonts built here (sbix and
  * CBLC/CBDT) into textures through EmojiResources.Load's custom pack path.
  */
 using System.Collections.Generic;

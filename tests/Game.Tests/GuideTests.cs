@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J18: the newbie guide driven by Lua: GuideCtr's opening, NoviceGuideCtr's steps (on GuideRoot), CityAtkCtr's siege; TypeWriteText.
+	// The newbie guide driven by Lua: GuideCtr's opening, NoviceGuideCtr's steps (on GuideRoot), CityAtkCtr's siege; TypeWriteText.
 	public class GuideTests : PlayerStart
 	{
 		// Lua input: every call into noviceguide, audio, panel_selflag … is recorded in calls; GetStringbyID says the id.

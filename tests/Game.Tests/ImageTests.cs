@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J10: ImageManger puts sprites from DB bundles and web pictures on images, as Lua asks.
+	// ImageManger puts sprites from DB bundles and web pictures on images, as Lua asks.
 	public class ImageTests : PlayerStart
 	{
 

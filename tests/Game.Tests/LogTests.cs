@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J08: after the player's start, Lua starts the usage log as the game's scripts would: LogManager has no wrap, so it is
+	// After the player's start, Lua starts the usage log as the game's scripts would: LogManager has no wrap, so it is
 	// reached by reflection as a component of the managers' object (LuaHelper.GetGameManager().gameObject), and SetLogIP
 	// gets the log address; records arrive at the log stand-in as Base64 JSON in the form field "txt".
 	public class LogTests : PlayerStart

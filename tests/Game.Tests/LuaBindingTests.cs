@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J02: Lua reaches the wraps, DataConver's globals and unwrapped types; C# calls back into Lua.
+	// Lua reaches the wraps, DataConver's globals and unwrapped types; C# calls back into Lua.
 	public class LuaBindingTests : EngineTest
 	{
 		readonly LuaManager lua;

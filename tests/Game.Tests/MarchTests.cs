@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J17: marches drawn from Lua's march list on the world map, wars at the end of a return march.
+	// Marches drawn from Lua's march list on the world map, wars at the end of a return march.
 	public class MarchTests : PlayerStart
 	{
 		// Me (1001, alliance 7) with my city at (4,16) and nobody's wild land at (8,20); the server clock at 1000000;

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J23: MathScr's time formatting and direction helpers.
+	// MathScr's time formatting and direction helpers.
 	public class MathScrTests
 	{
 		[Fact]

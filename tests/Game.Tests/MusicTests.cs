@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J19: MusicManager plays background music and sounds from bundles stored in the DB.
+	// MusicManager plays background music and sounds from bundles stored in the DB.
 	public class MusicTests : PlayerStart
 	{
 		MusicManager music;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J06: the game-server connection, driven by Lua (SocketWork's globals, the NetworkManager wrap) against the stand-in on :2016.
+	// The game-server connection, driven by Lua (SocketWork's globals, the NetworkManager wrap) against the stand-in on :2016.
 	public class NetworkTests : PlayerStart
 	{
 		// The Lua side: frames are [len of rest][type][body len][body]; type 1 is the heartbeat.

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J09: panels from their DB bundles, pushed and stacked by Lua.
+	// Panels from their DB bundles, pushed and stacked by Lua.
 	public class PanelTests : PlayerStart
 	{
 		readonly PanelManager panels;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J21: the research tree's pages and nodes, driven by Lua; J22: the server switch behind SelServer's sixth click.
+	// The research tree's pages and nodes, driven by Lua; the server switch behind SelServer's sixth click.
 	public class ResearchServerTests : PlayerStart
 	{
 		// The research panel as its prefab holds it: a page per ResearchType, nodes named by id, lines "<from>_<to>".

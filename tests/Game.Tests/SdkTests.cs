@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J20: the SDKs started on the program's default AppConst.bUseVelroZoSDK, analytics, payment and the native helpers.
+	// The SDKs started on the program's default AppConst.bUseVelroZoSDK, analytics, payment and the native helpers.
 	public class SdkTests : PlayerStart
 	{
 		// Only a purchase the store has not answered leaves an order open; the billing stand-in never gets that far.

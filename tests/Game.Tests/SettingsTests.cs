@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J03: GameManager's settings (PlayerPrefs) and local account store (DB rows), set from Lua and read back on the next start.
+	// GameManager's settings (PlayerPrefs) and local account store (DB rows), set from Lua and read back on the next start.
 	public class SettingsTests : PlayerStart
 	{
 		const string Gm = "gm = LuaFramework.LuaHelper.GetGameManager() seen = seen or {}\n";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J05: Lua's timers through the TimerManager wrap, on the game clock of the player's frame loop.
+	// Lua's timers through the TimerManager wrap, on the game clock of the player's frame loop.
 	public class TimerTests : PlayerStart
 	{
 		const string Timers = @"

@@ -10,7 +10,7 @@ using static Game.Tests.BindingUiTests;
 
 namespace Game.Tests
 {
-	// J12: the UI widgets on objects the host builds, in the started game (sound, Lua, timers, server clock).
+	// The UI widgets on objects the host builds, in the started game (sound, Lua, timers, server clock).
 	// ProgressBar and InputAndSliderGroup + sliderList run through their bindings in BindingUiTests; tips in WidgetTests.
 	public class UiWidgetTests : PlayerStart
 	{

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J07: the update at the player's start against stand-in servers serving a content folder each test writes; Lua drives
+	// The update at the player's start against stand-in servers serving a content folder each test writes; Lua drives
 	// UpdateManager through reflection, as the stand-in update_check does.
 	public class UpdateTests : PlayerStart
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J12: the tip widgets queue, show and hide their messages.
+	// The tip widgets queue, show and hide their messages.
 	public class WidgetTests : EngineTest
 	{
 		[Fact]

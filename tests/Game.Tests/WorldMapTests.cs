@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J16: the world map: Lua's grid_info through CacheManager to building views, world taps to their Lua handlers, the map's scroll view.
+	// The world map: Lua's grid_info through CacheManager to building views, world taps to their Lua handlers, the map's scroll view.
 	public class WorldMapTests : PlayerStart
 	{
 		const string Input = @"
