@@ -37,10 +37,9 @@ namespace Game.Tests
 			Assert.False(beam.activeSelf);
 			show.delay = 1f;
 			Assert.True(EngineLoop.RunUntil(() => beam.activeSelf, 200, 0.1f));
-			// a cycle starts every second, so another flash may show in the frame this one hides: with no new cycle,
-			// the flashes already started (at most 10 + 2 seconds each) end hidden
+			// one cycle runs at a time, so with no new cycle the flash ends hidden after its 2 seconds
 			show.delay = 0f;
-			Assert.True(EngineLoop.RunUntil(() => !beam.activeSelf, 130, 0.1f));
+			Assert.True(EngineLoop.RunUntil(() => !beam.activeSelf, 30, 0.1f));
 		}
 
 		[Fact]
