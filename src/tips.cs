@@ -40,8 +40,6 @@ public class tips : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (messageQue == null) messageQue = new Queue<TipsMessage>();
-        if (recoveryQue == null) recoveryQue = new Queue<TipsMessage>();
     }
 
     // Update is called once per frame
