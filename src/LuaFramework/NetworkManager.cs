@@ -314,7 +314,7 @@ namespace LuaFramework
             }
 
             bool success = false;
-            success = connect.AsyncWaitHandle.WaitOne(nWaitTime, bWait);
+            success = connect.AsyncWaitHandle.WaitOne(nWaitTime, bWait) && ClientSock.Connected;
             bNetwork_valiable = success;
  
             if (!success)
@@ -385,6 +385,15 @@ namespace LuaFramework
         //链接通知
         private void connectCallback(IAsyncResult asyncConnect)
         {
+            try
+            {
+                ((Socket)asyncConnect.AsyncState).EndConnect(asyncConnect);
+            }
+            catch (Exception e)
+            {
+                Util.Log("connect error:" + e.Message);
+                return;
+            }
             bNetwork_valiable = true;
             bSendComplated = true;
             Util.Log("connectSuccess",false);

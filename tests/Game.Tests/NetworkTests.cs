@@ -97,6 +97,7 @@ namespace Game.Tests
 			}
 
 			// Nothing listens now: every attempt is refused.
+			Assert.Equal(false, Global("net:Reconnect(2000, true)"));
 			Lua("net:TestReconnect()");
 			Assert.True(RunUntil(() => Count("calls") >= 1, 2000));
 			Assert.Equal("net_work_error 10053", Global("calls[1]"));
