@@ -663,6 +663,7 @@ namespace LuaFramework
             {
                 Util.CallMethod("panel_create", "CallPanelFinish", new object[] { nfun, null });
                 Util.Log(name + " is No exit");
+                WaitToCreateList.Remove(name);
                 yield break;
             }
 
@@ -674,6 +675,7 @@ namespace LuaFramework
                 {
                     Util.CallMethod(name, "CallPanelFinish", null);
                 }
+                WaitToCreateList.Remove(name);
                 yield break;
             }
 
@@ -686,6 +688,7 @@ namespace LuaFramework
                 {
                     Util.CallMethod(name, "CallPanelFinish", null);
                 }
+                WaitToCreateList.Remove(name);
                 yield break;
             }
 
@@ -762,6 +765,10 @@ namespace LuaFramework
                     {
                         Util.Log(name + "is load Faile");
                         WaitToCreateList.Remove(name);
+                        if (panelCur != null)
+                        {
+                            panelCur.Enable();
+                        }
                         return;
 
                     }
