@@ -77,6 +77,7 @@ public class watchtowerInfo : MonoBehaviour {
         posY = ownerY;
         mOwnerName.text = owner;
         mOwnerHead.gameObject.SetActive(mOwnerHead.sprite != null);
+        LuaFramework.LuaHelper.GetImageManager().LoadImage(imgName, mOwnerHead, () => mOwnerHead.gameObject.SetActive(mOwnerHead.enabled));
         mPosition.text = "x:" + ownerX + "y:" + ownerY;      
 	}
 

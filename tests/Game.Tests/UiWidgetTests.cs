@@ -225,6 +225,11 @@ namespace Game.Tests
 			EngineLoop.RunFor(1.1f);
 			Assert.Equal("1s ", tower.mTime.text);
 			Assert.True(RunUntil(() => !tower.gameObject.activeSelf, 120));
+			// the owner's head comes from its image name
+			Put("hero1", Bundle("hero1.png"));
+			tower.Set("Ann", "hero1", 3, 4, EWatchTowerInfoType.EWT_INFO_BATTLE, "scouting", 1000000, Time.unscaledTime, 999000, 1003000);
+			Assert.True(RunUntil(() => tower.mOwnerHead.gameObject.activeSelf, 300));
+			Assert.Equal("hero1", tower.mOwnerHead.sprite.name);
 		}
 
 		[Fact]
