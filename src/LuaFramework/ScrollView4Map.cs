@@ -185,7 +185,7 @@ namespace LuaFramework
             Vector2 t_midTilePoint1 = this.ConvertScreenToTilePoint(midPoint);
 
             Vector2 t_delta = (t_midTilePoint1 - t_midTilePoint0) * scale;
-            t_content.position += new Vector3(t_delta.x, t_delta.y, 0);
+            t_content.localPosition += new Vector3(t_delta.x, t_delta.y, 0);
 
             CheckOutOfBoundary();
         }

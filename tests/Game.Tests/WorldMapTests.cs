@@ -198,7 +198,8 @@ namespace Game.Tests
 			EventSystem.Send<IEndDragHandler>(view.gameObject, data);
 			Assert.Equal(start + new Vector2(-300, 100), Content.anchoredPosition);
 
-			// a pinch zooms about its midpoint within the limits
+			// a pinch zooms about its midpoint within the limits, also when the view's world scale is not one
+			view.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
 			Vector2 under = view.ConvertScreenToTilePoint(centre);
 			foreach (float gap in new[] { 200f, 400f, 800f })
 				Pinch(gap, gap == 200f ? TouchPhase.Began : TouchPhase.Moved);
