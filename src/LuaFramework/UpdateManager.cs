@@ -830,7 +830,7 @@ namespace LuaFramework
         /// <param name="name">文件名</param>
         /// <param name="ret">返回流</param>
         /// <returns>返回获取文件结果</returns>
-        public string getGaywayFile(string strcmd, string ip, int port, string domain, int port2, string name, ref byte[] ret)
+        public string getGaywayFile(string strcmd, string ip, int port, string domain, int port2, string name, ref byte[] ret, bool bRetry = true)
         {
             
             if (!ConnectGateWay(ip, port, domain, port2))
@@ -860,13 +860,13 @@ namespace LuaFramework
                 if (iSend <= 0)
                 {
                     CloseGateWaySocket();
-                    return getGaywayFile(strcmd, ip, port, domain, port2, name, ref ret);
+                    return bRetry ? getGaywayFile(strcmd, ip, port, domain, port2, name, ref ret, false) : "send_error";
                 }
             }
             catch (SocketException e)
             {
                 CloseGateWaySocket();
-                return getGaywayFile(strcmd, ip, port, domain, port2, name, ref ret);
+                return bRetry ? getGaywayFile(strcmd, ip, port, domain, port2, name, ref ret, false) : "send_error";
             }
 
             int iRet = 0;
@@ -883,7 +883,7 @@ namespace LuaFramework
             if (iRet == 0)
             {
                 CloseGateWaySocket();
-                return getGaywayFile(strcmd, ip, port, domain, port2, name, ref ret);
+                return bRetry ? getGaywayFile(strcmd, ip, port, domain, port2, name, ref ret, false) : "read_error";
             }
 
             if (iRet != 6)

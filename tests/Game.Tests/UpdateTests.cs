@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using LuaFramework;
 using Player;
 using UnityEngine;
@@ -153,6 +156,16 @@ namespace Game.Tests
 			r = Lua(Um + "return um:GetGatewayReq(2), um:GetGatewayReq(3), um:DoGatewayFile('cfg', 1), GATE_CFG, um:ParseProtoCol(2), um:ParseProtoCol(0)");
 			Assert.Equal(new object[] { "", "index_error", "ok", 2L, false, true }, r);
 			Assert.True(HasRow("proto_all"));
+
+			// a gateway that reads each request and closes without a reply is tried once more, then given up on
+			TcpListener closing = new TcpListener(IPAddress.Loopback, 0);
+			closing.Start();
+			Task.Run(() => { try { while (true) using (Socket s = closing.AcceptSocket()) s.Receive(new byte[256]); } catch (Exception) { } });
+			r = Lua(Um + "um:CloseGateWaySocket() local port = " + ((IPEndPoint)closing.LocalEndpoint).Port + "\n" +
+				"return um:GetDataFromGate('file', '127.0.0.1', port, '127.0.0.1', port, 'version.txt', nil)");
+			closing.Stop();
+			Assert.Equal(new object[] { false }, r);
+			Assert.Contains("download read_error", Log);
 
 			Boot();
 			Assert.Equal(1L, Get("PROTO_RUNS"));
