@@ -765,10 +765,6 @@ namespace LuaFramework
                     {
                         Util.Log(name + "is load Faile");
                         WaitToCreateList.Remove(name);
-                        if (panelCur != null)
-                        {
-                            panelCur.Enable();
-                        }
                         return;
 
                     }

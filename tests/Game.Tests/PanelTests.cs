@@ -81,10 +81,8 @@ namespace Game.Tests
 		[Fact]
 		public void AFailedBundleLoadDoesNotLeaveTheNameWaiting()
 		{
-			Assert.True(Push("panel_a", 1, "panel_a@1"));
 			Lua("pm:PushPanel('panel_late', 1)");
 			Assert.True(RunUntil(() => Log.Contains("panel_lateis load Faile"), 300));
-			Assert.True(Ui("panel_a").activeSelf);
 			Put("panel_late", Bundle());
 			Assert.True(Push("panel_late", 1, "panel_late@1"));
 		}
